@@ -1,0 +1,840 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.IO;
+using dravalio.schoolmaster.g_siilsu_get;
+using inicls;
+using System.Data.OleDb;
+using System.Drawing;
+using System.Diagnostics;
+using System.Text;
+
+namespace dravalio.schoolmaster.hf_save_jindo_all
+{
+    public class Form1 : Form
+    {
+        private IContainer components;
+        private Button button1;
+        string ConStr3 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sm_md.mdb";
+        
+        public Form1()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Runs the whole export during construction. InitializeComponent is not called, so on this
+        /// path the form has no controls.
+        /// </summary>
+        public Form1(String ayear)
+        {
+            save_jindo_all_hml_f(ayear);
+            
+        }
+        private void button1_Click(object sender, EventArgs e)
+        {
+            Cursor.Current = Cursors.WaitCursor;
+            save_jindo_all_hml_f("3");
+        }
+
+        private void save_jindo_all_hml_f(string yyear)
+        {
+            g_siilsu_get.Form1 g_siilsu = new g_siilsu_get.Form1(1);
+            List<String>[] g_pd;
+            bool inh1 = false;
+            // With bangno set to "1", week cells show labels from g_pd instead of week numbers.
+            if (IniControl.getIni(".\\sett.ini", "set", "bangno") == "1")
+            {
+                inh1 = true;
+                g_pd = g_siilsu.conv_bangsisu();
+            }
+            else
+            {
+                g_pd = null;
+            }
+            // bigop stays "0" when reading the setting throws.
+            string bigop = "0";
+            try
+            {
+                bigop = IniControl.getIni(".\\sett.ini", "set", "bigop");
+            }
+            catch
+            {
+            }
+            string ConStr_year = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb";
+            OleDbConnection conn_year = new OleDbConnection(ConStr_year);
+            conn_year.Open();
+            string Sql_year = "Select stw From time_table where u1 = '2'";
+            OleDbCommand MyCommand_year = new OleDbCommand(Sql_year, conn_year);
+            OleDbDataReader reader_year = MyCommand_year.ExecuteReader();
+            reader_year.Read();
+            int g_2star = int.Parse(reader_year[0].ToString());
+            reader_year.Close();
+            conn_year.Close();
+            bool g_gyear_azz = true;
+            if (IniControl.getIni(".\\sett.ini", "set", "st2week") != "1")
+            {
+                g_gyear_azz = false;
+            }
+            else
+            {
+                // One less than stw, so subtracting it turns week stw into 1. This is used only
+                // when st2week is "1".
+                g_2star--;
+            }
+            string ConStr1 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb";
+            OleDbConnection conn1 = new OleDbConnection(ConStr1);
+            conn1.Open();
+            string ConStr2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
+            OleDbConnection conn3 = new OleDbConnection(ConStr2);
+            conn3.Open();
+            List<String> this_month = new List<String>(30);
+            List<String> str_month = new List<String>(30);
+            List<String> cost_start_month = new List<String>(30);
+            List<String> super_month = new List<String>(30);
+            List<String> start_month = new List<String>(30);
+            List<String> actuend_month = new List<String>(30);
+            List<String> end_month = new List<String>(30);
+            List<String> dig_month = new List<String>(30);
+            List<String> cost_month = new List<String>(30);
+            List<int> compway = new List<int>(12);
+            // Placeholder tokens for up to four subject columns per page, so no page's subject
+            // list may exceed four entries.
+            String[] asborder = { "レa1", "レa2", "レa3" ,"レa4"};
+            String[] bsborder = { "レb", "レc", "レd" ,"レe"};
+            String[] csborder = { "レ교과1", "レ교과2", "レ교과3" ,"レ교과4"};
+            // Number of pages per semester. It indexes the three-entry page arrays, so it must be
+            // 3 or less.
+            int number_of_subject1 = 3;
+            String[] subject_name1 = { "국어", "국어", "사회", "도덕" };
+            String[] subject_name2 = { "듣말쓰", "읽기" };
+            String[] subject_sgubun1 = { "レs1", "レs2" };
+            String[] subject_name_s1 = { "국어", "국어", "사회", "도덕" };
+            String[] subject_name_s2 = { "듣말쓰", "읽기" };
+            String[] subject_sgubun_s1 = { "レs1", "レs2" };
+            String[] subject_name_o1 = { "국어", "국어", "사회", "도덕" };
+            String[] subject_name_o2 = { "듣말쓰", "읽기" };
+            String[] subject_sgubun_o1 = { "レs1", "レs2" };
+            String label1 = "8";
+            String label2 = "24";
+            String label3 = "9";
+            
+            String label1_s = "8";
+            String label2_s = "24";
+            String label3_s = "9";
+            
+            String label1_o = "8";
+            String label2_o = "24";
+            String label3_o = "9";
+            float goheng1 = (float)148.0;
+            float goheng2 = (float)147.0;
+            float goheng3 = (float)147.0;
+            // ghakyn picks the template folder. Grades 1–2 share "12", 3–4 use "4" and 5–6 use
+            // "56"; any other value, such as "33", is used as given.
+            string g_folg = yyear;
+            string ghakyn = g_folg;
+            if (g_folg == "1" || g_folg == "2")
+            {
+                ghakyn = "12";
+                label1 = "8";
+                label1_s = "8";
+                label2 = "20";
+                label2_s ="20";
+                label3 = "8";
+                label3_s = "8";
+                subject_name1 = new String[] { "국어", "수학", "바른생활" };
+                subject_name2 = new String[] { "국어" };
+                subject_sgubun1 = new String[] { "レs1" };
+                subject_name_s1 = new String[] { "슬기로운생활", "즐거운생활", "창의적체험활동" };
+                subject_sgubun_s1 = new String[] { };
+                goheng1 = (float)190.0;
+                goheng2 = (float)190.0;
+                number_of_subject1 = 2;
+            }
+            else if (g_folg == "33")
+            {
+                label1 = "9";
+                label1_s = "9";
+                label1_o = "9";
+                label2 = "25";
+                label2_s = "25";
+                label2_o = "25";
+                label3 = "8";
+                label3_s = "10";
+                label3_o = "10";
+                subject_name1 = new String[] { "국어", "국어", "국어", "수학" };
+                subject_name2 = new String[] { "듣말", "읽기", "쓰기" };
+                subject_sgubun1 = new String[] { "レs1", "レs2", "レs3" };
+                subject_name_s1 = new String[] { "사회", "도덕", "과학", "체육" };
+                subject_sgubun_s1 = new String[] { };
+                subject_name_o1 = new String[] { "음악", "미술", "영어", "창의적체험활동" };
+                subject_sgubun_o1 = new String[] { };
+                goheng1 = (float)148.0;
+                goheng2 = (float)141.0;
+                goheng3 = (float)141.0;
+            }
+            else if (g_folg =="3"||g_folg=="4")
+            {
+                ghakyn = "4";
+                label1 = "9";
+                label1_s = "9";
+                label1_o = "9";
+                label2 = "20";
+                label2_s = "20";
+                label2_o = "20";
+                label3 = "8";
+                label3_s = "10";
+                label3_o = "8";
+                subject_name1 = new String[] { "국어", "사회", "도덕" };
+                subject_name2 = new String[] { "국어" };
+                subject_sgubun1 = new String[] { "レs1" };
+                subject_name_s1 = new String[] { "수학", "과학","체육", "영어" };
+                subject_sgubun_s1 = new String[] { };
+                subject_name_o1 = new String[] { "음악", "미술","창의적체험활동" };
+                subject_sgubun_o1 = new String[] { };
+                goheng1 = (float)190.0;
+                goheng2 = (float)141.0;
+                goheng3 = (float)190.0;
+            }
+            else if (g_folg == "5" || g_folg == "6")
+            {
+                ghakyn = "56";
+                label1 = "8";
+                label1_s = "8";
+                label1_o = "8";
+                label2 = "20";
+                label2_s = "20";
+                label2_o = "20";
+                label3 = "8";
+                label3_s = "10";
+                label3_o = "10";
+                subject_name1 = new String[] { "국어", "사회", "도덕" };
+                subject_name2 = new String[] { "국어" };
+                subject_sgubun1 = new String[] { "レs1" };
+                subject_name_s1 = new String[] { "수학", "과학", "실과", "체육" };
+                subject_sgubun_s1 = new String[] { };
+                subject_name_o1 = new String[] { "음악", "미술", "영어", "창의적체험활동" };
+                subject_sgubun_o1 = new String[] { };
+                goheng1 = (float)190.0;
+                goheng2 = (float)141.0;
+                goheng3 = (float)141.0;
+            }
+            String[][] subject_namee = new String[3][] { subject_name1, subject_name_s1, subject_name_o1 };
+            // Despite the names, subject_sgubunn holds the sub-labels and label_puo holds the
+            // tokens they replace. Each page needs at least as many sub-labels as tokens.
+            String[][] subject_sgubunn = new String[3][] { subject_name2, subject_name_s2, subject_name_o2 };
+            String[][] label_puo = new String[3][] { subject_sgubun1, subject_sgubun_s1, subject_sgubun_o1 };
+            String[] label_1 = { label1, label1_s, label1_o };
+            String[] label_2 = { label2, label2_s, label2_o };
+            String[] label_3 = { label3, label3_s, label3_o };
+            float[] goheng_g = { goheng1, goheng2, goheng3 };
+            string forfirst1 = ".\\prt_db\\jindo_all\\" + ghakyn + "\\jindo_pfdb_";
+
+            StringBuilder courseA = new StringBuilder(700000);
+            StringBuilder courseB = new StringBuilder(40000);
+            OleDbConnection conn = new OleDbConnection(ConStr3);
+            conn.Open();
+            // gfont must hold at least six parts separated by 'ロ'. Part 3 also builds the font
+            // passed to the line count.
+            String[] glang1 = IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont").Split('ロ');
+            Font roundfont = new Font(glang1[3], 7);
+            String[] tap_name = new String[] { "ypone", "yptwo" };
+            for (int f1 = 0; f1 < 2; f1++)
+            {
+                String semester = "1";
+                // Semester 2 refills all nine lists from yptwo, so they are cleared first.
+                if (f1 == 1)
+                {
+
+                    this_month.Clear();
+                    str_month.Clear();
+                    dig_month.Clear();
+                    super_month.Clear();
+                    actuend_month.Clear();
+                    cost_month.Clear();
+                    end_month.Clear();
+                    start_month.Clear();
+                    cost_start_month.Clear();
+                    semester = "2";
+                }
+                OleDbConnection conn2;
+                if (f1 == 0) conn2 = conn1;
+                else conn2 = conn3;
+
+                // One row per week, ordered by pw, giving week, pd and pm.
+                string Sql3 = "Select pw, pd, pm From "+tap_name[f1]+" order by pw";
+                OleDbCommand MyCommand3 = new OleDbCommand(Sql3, conn);
+                OleDbDataReader reader3 = MyCommand3.ExecuteReader();
+                while (reader3.Read())
+                {
+                    str_month.Add(reader3[0].ToString());
+                    start_month.Add(reader3[0].ToString());
+                    dig_month.Add(reader3[0].ToString());
+                    cost_start_month.Add(reader3[1].ToString());
+                    actuend_month.Add(reader3[1].ToString());
+                    cost_month.Add(reader3[1].ToString());
+                    string cmonnned = reader3[2].ToString();
+                    this_month.Add(cmonnned);
+                    super_month.Add(cmonnned);
+                    end_month.Add(cmonnned);
+                }
+                reader3.Close();
+                // The three lists in each group hold the same column, one copy per page e = 0, 1,
+                // 2. Empty weeks are removed page by page, so each page needs its own copy; a
+                // removal on one page must not shift the indexes of another.
+                List<String>[] getcmonend = { this_month, super_month, end_month };
+                List<String>[] getweekend = {str_month,start_month,dig_month};
+                List<String>[] getrowend = {cost_start_month,actuend_month, cost_month };
+                for (int e = 0; e < number_of_subject1; e++)
+                {
+                    List<int> a1end = new List<int>(12);
+                    List<int> box_rowend = new List<int>(30);
+                    List<int> c1end = new List<int>(30);
+                    List<int> c2end = new List<int>(30);
+                    List<int> c3end = new List<int>(30);
+                    List<int> c4end = new List<int>(30);
+                    List<int>[] one_by_fournn = { c1end, c2end, c3end, c4end };
+                    int[] zong4end = { 0, 0, 0, 0 };
+                    List<String> d1end = new List<string>(30);
+                    List<String> d2end = new List<string>(30);
+                    List<String> d3end = new List<string>(30);
+                    List<String> d4end = new List<string>(30);
+                    List<String>[] two_by_fournn = { d1end, d2end, d3end, d4end };
+                    List<int> box_heightend = new List<int>(30);
+                    int boxhht = 0;
+                    List<String> ro_seq3 = new List<String>();
+                    List<String> ro_totalsunk3 = new List<String>();
+                    int page_err = 0;
+                    for (int b = 0; b < getweekend[e].Count; b++)
+                    {
+                        string[] onerow2 = { "", "", "", "" };
+                        int col_total = 0;
+                        for (int a = 0; a < subject_namee[e].Length; a++)
+                        {
+                            ro_seq3.Clear();
+                            ro_totalsunk3.Clear();
+                            int sunap = 0;
+                            // The table is named by the first character of the subject name, so
+                            // repeated subject names read the same table. Positional "?"
+                            // parameters bind in the order they are added.
+                            string sql35032 = "Select sdan, scs, stjun From " + subject_namee[e][a][0] + " where aweekt = ? and sgno <> null order by sgno";
+                            OleDbCommand MyCommand35032 = new OleDbCommand(sql35032, conn2);
+                            MyCommand35032.Parameters.AddWithValue("?", getweekend[e][b]);
+                            OleDbDataReader reader35032 = MyCommand35032.ExecuteReader();
+                            while (reader35032.Read())
+                            {
+                                // An sdan of "0" is listed under the fixed end-of-semester summary
+                                // label instead of a unit name.
+                                if (reader35032[0].ToString() != "0")
+                                {
+                                    // bigop puts stjun before sdan (1) or after it (2); any other
+                                    // value uses sdan alone.
+                                    if (bigop == "0")
+                                    {
+                                        ro_seq3.Add(reader35032[0].ToString());
+
+                                    }
+                                    else if (bigop == "1")
+                                    {
+                                        ro_seq3.Add(reader35032[2].ToString() + reader35032[0].ToString());
+
+                                    }
+                                    else if (bigop == "2")
+                                    {
+                                        ro_seq3.Add(reader35032[0].ToString() + reader35032[2].ToString());
+
+                                    }
+                                    else
+                                    {
+                                        ro_seq3.Add(reader35032[0].ToString());
+                                    }
+                                }
+                                else
+                                {
+                                    ro_seq3.Add("학기말 총정리");
+                                }
+                                ro_totalsunk3.Add(reader35032[1].ToString());
+                                sunap++;
+                            }
+                            reader35032.Close();
+                            int roseqmax = ro_seq3.Count - 1;
+                            // Merges repeated unit names into the nearest earlier entry. Walking
+                            // from the end makes chains collect at the first occurrence. Example:
+                            // units A,B,A,A with scs 1,2,3,4 end as A(1,3,4) and B(2). Merged
+                            // slots become "レ" and are skipped below.
+                            for (int z = roseqmax; z >= 0; z--)
+                            {
+                                for (int s = (z - 1); s >= 0; s--)
+                                {
+                                    if (ro_seq3[s] == ro_seq3[z])
+                                    {
+                                        ro_totalsunk3[s] += "," + ro_totalsunk3[z];
+                                        ro_totalsunk3[z] = "レ";
+                                        ro_seq3[z] = "レ";
+                                        break;
+                                    }
+                                }
+                            }
+                            string rotgrr = "";
+                            for (int s = 0; s < ro_seq3.Count; s++)
+                            {
+                                if (ro_seq3[s] != "レ")
+                                {
+                                    // Subjects starting with '창' list units on one line, each
+                                    // marked "◈" and without scs values. Other subjects get one
+                                    // line per unit, with the values in parentheses.
+                                    if (subject_namee[e][a][0] != '창')
+                                    {
+                                        rotgrr += ro_seq3[s] + "(" + ro_totalsunk3[s] + ")\r\n";
+                                    }
+                                    else
+                                    {
+                                        rotgrr += "◈" + ro_seq3[s] + " ";
+                                    }
+                                }
+                            }
+                            rotgrr = rotgrr.Trim();
+                            string sql3r;
+                            if (subject_namee[e][a][0] != '창')
+                            {
+                                sql3r = "Select count(sno) From 행 Where aweekt = ? and subj = ?";
+                            }
+                            else
+                            {
+                                // For '창', activities are counted across a fixed set of subj
+                                // codes. No subject parameter is bound, so only one "?" exists.
+                                sql3r = "Select count(sno) From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안')";
+                            }
+                            OleDbCommand MyCommand3r = new OleDbCommand(sql3r, conn2);
+                            MyCommand3r.Parameters.AddWithValue("?", getweekend[e][b]);
+                            if (subject_namee[e][a][0] != '창')
+                            {
+                                MyCommand3r.Parameters.AddWithValue("?", subject_namee[e][a][0].ToString());
+                            }
+                            int i_roseqmax = (int)MyCommand3r.ExecuteScalar();
+                            if (i_roseqmax > 0)
+                            {
+                                string wrtw = "";
+
+                                if (subject_namee[e][a][0] != '창')
+                                {
+                                    sql3r = "Select sub From 행 Where aweekt = ? and subj = ? order by sgno";
+                                }
+                                else
+                                {
+                                    sql3r = "Select sub From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안') order by sgno";
+                                }
+                                MyCommand3r = new OleDbCommand(sql3r, conn2);
+                                MyCommand3r.Parameters.AddWithValue("?", getweekend[e][b]);
+                                if (subject_namee[e][a][0] != '창')
+                                {
+                                    MyCommand3r.Parameters.AddWithValue("?", subject_namee[e][a][0].ToString());
+                                }
+                                OleDbDataReader reader3r = MyCommand3r.ExecuteReader();
+                                while (reader3r.Read())
+                                {
+                                    wrtw += reader3r[0].ToString() + ", ";
+                                }
+                                reader3r.Close();
+                                if (rotgrr == "")
+                                {
+                                    // wrtw ends with ", ". Trim and then TrimEnd(',') remove both,
+                                    // e.g. "a, b, " becomes "a, b".
+                                    rotgrr = "‣" + wrtw.Trim().TrimEnd(',');
+                                }
+                                else
+                                {
+                                    rotgrr += "\r\n‣" + wrtw.Trim().TrimEnd(',');
+                                }
+                            }
+                            two_by_fournn[a].Add(rotgrr);
+                            onerow2[a] = rotgrr;
+                            // The weekly count is unit rows plus activity rows. sunap was taken
+                            // before merging, so merged duplicates still count.
+                            sunap += i_roseqmax;
+                            one_by_fournn[a].Add(sunap);
+                            zong4end[a] += sunap;
+                            col_total += sunap;
+                        }
+                        if (col_total != 0)
+                        {
+                            // Row height comes from the line count for the row's texts: one line
+                            // gives 800, otherwise lines*700+300, e.g. 3 lines give 2400. Only
+                            // non-empty weeks get an entry.
+                            int box_line_2 = g_siilsu.get_boxlines_array(onerow2, goheng_g[e], roundfont);
+                            if (box_line_2 == 1)
+                            {
+                                box_heightend.Add(800);
+                                boxhht += 800;
+                            }
+                            else
+                            {
+                                int box_heightend3 = box_line_2 * 700 + 300;
+                                box_heightend.Add(box_heightend3);
+                                boxhht += box_heightend3;
+                            }
+                        }
+                        else
+                        {
+                            // A week with no units or activities on this page is tagged "ヲ" in
+                            // every list, and 999 in the count lists. Tagged entries are removed
+                            // after the loop, so index b stays valid during it. No height is
+                            // recorded for such a week, which keeps box_heightend aligned with the
+                            // surviving weeks.
+                            page_err++;
+                            getweekend[e][b] = "ヲ";
+                            getrowend[e][b] = "ヲ";
+                            getcmonend[e][b] = "ヲ";
+                            for (int h = 0; h < subject_namee[e].Length; h++)
+                            {
+                                two_by_fournn[h][b] = "ヲ";
+                                one_by_fournn[h][b] = 999;
+                            }
+
+                        }
+                    }
+                    for (int g = 0; g < page_err; g++)
+                    {
+                        // List.Remove drops only the first match, hence one pass per tagged week.
+                        getweekend[e].Remove("ヲ");
+                        getrowend[e].Remove("ヲ");
+                        getcmonend[e].Remove("ヲ");
+                        for (int h = 0; h < subject_namee[e].Length; h++)
+                        {
+                            two_by_fournn[h].Remove("ヲ");
+                            one_by_fournn[h].Remove(999);
+                        }
+                    }
+                    if (f1 ==0)
+                    {
+                        for (int i = 0; i < 4; i++)
+                        {
+                            compway.Add(zong4end[i]);
+                        }
+                    }
+                    // mkeight is what remains of 65090 after the computed row heights; the loops
+                    // below hand it out.
+                    int mkeight = 65090 - boxhht;
+                    List<int> cellhtunder = new List<int>();
+                    for (int t = 0; t < box_heightend.Count; t++)
+                    {
+                        if (!cellhtunder.Contains(box_heightend[t]))
+                        {
+                            cellhtunder.Add(box_heightend[t]);
+                        }
+                    }
+                    cellhtunder.Sort();
+                    bool chtu = true;
+                    // Raises the rows of the smallest height to the next distinct height, one
+                    // level at a time, while the remaining budget covers the whole group. Raised
+                    // rows then count with the next level. If a group cannot be lifted fully, the
+                    // rest of the budget is split evenly across it and levelling stops. Example:
+                    // heights 800,800,2400 with 61090 left; both 800 rows become 2400, leaving
+                    // 57890.
+                    for (int z = 0; z < (cellhtunder.Count - 1); z++)
+                    {
+                        int umin1 = cellhtunder[z + 1] - cellhtunder[z];
+                        int chtc = 0;
+                        for (int x = 0; x < box_heightend.Count; x++)
+                        {
+                            if (box_heightend[x] == cellhtunder[z])
+                            {
+                                chtc++;
+                            }
+                        }
+                        if ((chtc * umin1) <= mkeight)
+                        {
+                            for (int x = 0; x < box_heightend.Count; x++)
+                            {
+                                if (box_heightend[x] == cellhtunder[z])
+                                {
+                                    if ((mkeight - umin1) > -1)
+                                    {
+                                        box_heightend[x] += umin1;
+                                        mkeight -= umin1;
+                                    }
+                                    else
+                                    {
+                                        chtu = false;
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            int umin1_1 = mkeight / chtc;
+                            for (int x = 0; x < box_heightend.Count; x++)
+                            {
+                                if (box_heightend[x] == cellhtunder[z])
+                                {
+                                    box_heightend[x] += umin1_1;
+
+                                }
+                            }
+                            mkeight = 0;
+                            chtu = false; ;
+                        }
+                        if (chtu == false)
+                            break;
+                    }
+                    // A remainder above 100 is spread evenly over all rows. Integer division drops
+                    // the leftover, e.g. 57890 over 3 rows adds 19296 to each.
+                    if (mkeight > 100 && box_heightend.Count > 0)
+                    {
+                        int mk8 = mkeight / box_heightend.Count;
+                        for (int q = 0; q < box_heightend.Count; q++)
+                        {
+                            box_heightend[q] += mk8;
+                        }
+                    }
+                    int setwn2end = 1;
+                    string nowm2 = "レ";
+                    // Builds the month row spans. Walking backwards, the first row of each run of
+                    // equal months gets the run length and the other rows get 0. Example: months
+                    // 3,3,4 give 2,0,1 after the reverse. Entries line up one to one with the
+                    // surviving weeks.
+                    for (int b = getcmonend[e].Count - 1; b >= 0; b--)
+                    {
+                        if (nowm2 != "レ")
+                        {
+                            if (getcmonend[e][b] == nowm2)
+                            {
+                                box_rowend.Add(0);
+                                setwn2end++;
+                            }
+                            else
+                            {
+                                box_rowend.Add(setwn2end);
+                                setwn2end = 1;
+                                nowm2 = getcmonend[e][b];
+                            }
+                        }
+                        else
+                        {
+                            nowm2 = getcmonend[e][b];
+                        }
+                    }
+                    if (nowm2 != "レ")
+                    {
+                        box_rowend.Add(setwn2end);
+                    }
+                    box_rowend.Reverse();
+                    int a1end2 = e + 1;
+                    string opsql3_t = g_siilsu.get_fromfile(forfirst1 + "2tablehead" + a1end2);
+                    string opsql3_b = g_siilsu.get_fromfile(forfirst1 + "3row" + a1end2 + "1");
+                    string opsql3_z = g_siilsu.get_fromfile(forfirst1 + "3row" + a1end2 + "2");
+                    string opsql3_c = g_siilsu.get_fromfile(forfirst1 + "cellmoon");
+
+                    // The document header and font settings are added only once, before the first
+                    // page of semester 1.
+                    if (e == 0&&f1 ==0)
+                    {
+                        courseA.Append(g_siilsu.get_fromfile(forfirst1 + "1pre"));
+                        courseA.Replace("レ폰트1", glang1[4]);
+                        courseA.Replace("レ폰트3", glang1[3]);
+                        courseA.Replace("レ폰트4", glang1[2]);
+                        courseA.Replace("レ폰트5", glang1[1]);
+                        courseA.Replace("レ폰트2", glang1[0]);
+                        courseA.Replace("レ배경색1", glang1[5]);
+                    }
+                    courseB.Append(opsql3_t);
+                    // The user value needs at least two parts separated by '_'.
+                    string[] g_schoolper = IniControl.getIni(".\\usd.ini", "login", "user").Split('_');
+                    courseB.Replace("レ학교", g_schoolper[0] + " " + g_schoolper[1]);
+                    courseB.Replace("レ학년", IniControl.getIni(".\\inis.ini", "ayear", "ayear") + "학년도 " + semester + "학기");
+                    courseB.Replace("レ교과지도계획", "연간 교육과정 진도표");
+                    for (int a = 0; a < subject_namee[e].Length; a++)
+                    {
+                        courseB.Replace(csborder[a], subject_namee[e][a]);
+                    }
+                    for (int o = 0; o < label_puo[e].Length; o++)
+                    {
+                        courseB.Replace(label_puo[e][o], subject_sgubunn[e][o]);
+                    }
+                    int fdep = 0;
+                    a1end.Clear();
+                    for (int i = 0; i < box_rowend.Count; i++)
+                    {
+                        if (box_rowend[i] != 0)
+                        {
+                            a1end.Add(box_rowend[i]);
+                            fdep++;
+                        }
+                    }
+                    courseB.Replace("レ셀존카운트", fdep.ToString());
+                    String cellzone_s = "<CELLZONE BorderFill=\"" + label_2[e] + "\" EndColAddr=\"" + label_3[e] + "\" EndRowAddr=\"";
+                    String cellzone_m = "\" StartColAddr=\"0\" StartRowAddr=\"";
+                    String cellzone_e = "\" />";
+                    int cellstart1 = 3;
+                    int cellsum1 = 2;
+                    String cell_hg = "";
+                    for (int i = 0; i < a1end.Count; i++)
+                    {
+                        cellsum1 += a1end[i];
+                        cell_hg += cellzone_s + cellsum1 + cellzone_m + cellstart1 + cellzone_e;
+                        cellstart1 += a1end[i];
+                    }
+                    courseB.Replace("レ셀존굵은선", cell_hg);
+                    courseA.Append(courseB);
+                    courseB.Remove(0, courseB.Length);
+                    int rowndf = 2;
+                    for (int a = 0; a < getweekend[e].Count; a++)
+                    {
+                        rowndf += 1;
+                        if (a == 0)
+                        {
+                            courseB.Append(opsql3_b);
+
+                        }
+                        else
+                        {
+                            courseB.Append(opsql3_z);
+                        }
+                        // Rows inside a month run drop the month cell fragment, and the first row
+                        // of a run gets its span. Any span token still left is then set to 1.
+                        if (box_rowend[a] == 0)
+                        {
+                            courseB.Replace(opsql3_c, "");
+                        }
+                        else
+                        {
+                            courseB.Replace("レ로스팬월", box_rowend[a].ToString());
+                        }
+                        courseB.Replace("レ로스팬월", "1");
+                        courseB.Replace("レ높", box_heightend[a].ToString());
+                        courseB.Replace("レ로에", rowndf.ToString());
+                        // The single-character placeholders "월" and "주" replace every occurrence
+                        // in the row fragment. They must run after the "レ로스팬월" tokens are filled,
+                        // and before subject text (which may contain these characters) is
+                        // inserted.
+                        courseB.Replace("월", getcmonend[e][a]);
+                        if (g_gyear_azz == true && semester == "2")
+                        {
+                            if (inh1 == false)
+                            {
+                                // With st2week set, semester 2 weeks are renumbered from its first
+                                // week. If stw is 20, g_2star is 19 and week 21 shows as 2. The
+                                // g_pd branch subtracts one more to get a zero-based index.
+                                int som5e = int.Parse(getweekend[e][a]) - g_2star;
+                                courseB.Replace("주", som5e.ToString());
+                            }
+                            else
+                            {
+                                int som5e = int.Parse(getweekend[e][a]) - g_2star - 1;
+                                courseB.Replace("주", g_pd[f1][som5e]);
+                            }
+                        }
+                        else if (inh1 == false)
+                        {
+                            courseB.Replace("주", getweekend[e][a]);
+                        }
+                        else
+                        {
+                            // g_pd rows are zero-based, so week n reads entry n - 1.
+                            courseB.Replace("주", g_pd[f1][int.Parse(getweekend[e][a]) - 1]);
+                        }
+                        // pd must hold "x.y~x.y". g1 and g2 take the part after the dot on each
+                        // side, e.g. "3.2~3.6" gives 2 and 6.
+                        string[] dateand1 = getrowend[e][a].Split('~');
+                        courseB.Replace("g1", dateand1[0].Split('.')[1]);
+                        courseB.Replace("g2", dateand1[1].Split('.')[1]);
+
+                        for (int z = 0; z < subject_namee[e].Length; z++)
+                        {
+                            courseB.Replace(asborder[z], g_siilsu.get_tag2("2", label_1[e], two_by_fournn[z][a]));
+
+
+                            courseB.Replace(bsborder[z], one_by_fournn[z][a].ToString());
+                        }
+                        courseA.Append(courseB);
+                        courseB.Remove(0, courseB.Length);
+                    }
+                    rowndf += 1;
+                    courseB.Append(g_siilsu.get_fromfile(forfirst1 + "3row" + a1end2 + "3"));
+                    courseB.Replace("レ높", "1000");
+                    courseB.Replace("レ로에", rowndf.ToString());
+                    // Semester 1 prints plain totals, which compway already holds. Semester 2
+                    // prints its own total and the year total.
+                    if (f1 == 0)
+                    {
+                        for (int z = 0; z < subject_namee[e].Length; z++)
+                        {
+                            courseB.Replace(bsborder[z], zong4end[z].ToString());
+                        }
+
+                    }
+                    else
+                    {
+                        for (int z = 0; z < subject_namee[e].Length; z++)
+                        {
+                            // compway holds four totals per page from semester 1, with unused
+                            // slots at 0. Page e, subject z therefore sits at 4*e + z; e.g. page
+                            // 1, subject 2 reads compway[6].
+                            int cvbo = zong4end[z] + compway[z + (4 * e)];
+                            courseB.Replace(bsborder[z], "2학기:" + zong4end[z] + "     연간:" + cvbo);
+                        }
+                    }
+                    // In the total row, the month cell shows "계".
+                    courseB.Replace("월", "계");
+                    courseA.Append(courseB);
+                    courseB.Remove(0, courseB.Length);
+                    int rok2 = rowndf + 1;
+                    // Replacing in all of courseA affects only this page, because earlier pages'
+                    // placeholders are already filled. Rows are numbered from 0, with 0–2 as the
+                    // header, so the count is the last row index + 1.
+                    courseA.Replace("レ로카운트", rok2.ToString());
+                    courseA.Replace("レ엔드로", rowndf.ToString());
+                }
+                if (f1 == 0)
+                {
+                    // Closes the semester 1 table and adds a page break before semester 2.
+                    string optails = "</TABLE><CHAR /></TEXT></P><P ColumnBreak=\"false\" PageBreak=\"true\" ParaShape=\"1\" Style=\"0\"><TEXT CharShape=\"2\">";
+                    courseA.Append(optails);
+                }
+            }
+            // conn1 and conn3 stay open across both semesters because conn2 switches between them.
+            conn.Close();
+            conn1.Close();
+            conn3.Close();
+            courseA.Append(g_siilsu.get_fromfile(forfirst1 + "5tail"));
+
+            roundfont.Dispose();
+            // StreamWriter writes UTF-8 text. The .hwp file is then opened through its shell
+            // association.
+            StreamWriter txtstream = new StreamWriter(@".\hwp\전과목진도표.hwp");
+            txtstream.Write(courseA);
+            txtstream.Close();
+            Process.Start(@".\hwp\전과목진도표.hwp");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.button1 = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            this.button1.Location = new System.Drawing.Point(97, 32);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(91, 25);
+            this.button1.TabIndex = 0;
+            this.button1.Text = "button1";
+            this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(292, 266);
+            this.Controls.Add(this.button1);
+            this.Name = "Form1";
+            this.Text = "전과목진도표";
+            this.ResumeLayout(false);
+        }
+    }
+}
