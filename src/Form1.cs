@@ -159,7 +159,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 label2 = "25";
                 label2_s = "25";
                 label2_o = "25";
-                label3 = "8";
+                label3 = "10";
                 label3_s = "10";
                 label3_o = "10";
                 subject_name1 = new String[] { "국어", "국어", "국어", "수학" };
@@ -317,7 +317,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // The table is named by the first character of the subject name, so
                             // repeated subject names read the same table. Positional "?"
                             // parameters bind in the order they are added.
-                            string sql35032 = "Select sdan, scs, stjun From " + subject_namee[e][a][0] + " where aweekt = ? and sgno <> null order by sgno";
+                            string sql35032 = "Select sdan, scs, stjun From " + subject_namee[e][a][0] + " where aweekt = ? and sgno is not null order by sgno";
                             OleDbCommand MyCommand35032 = new OleDbCommand(sql35032, conn2);
                             MyCommand35032.Parameters.AddWithValue("?", getweekend[e][b]);
                             OleDbDataReader reader35032 = MyCommand35032.ExecuteReader();

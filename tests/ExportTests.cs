@@ -111,6 +111,8 @@ public class ExportTests
         tables = Export(() => new Form1("33"));
         Assert.Equal(6, tables.Length);
         Assert.Equal(new[] { "듣말", "시수", "읽기", "시수", "쓰기", "시수", "단원(차시)", "시수" }, Cells(Rows(tables[0])[2]));
+        // The month lines run to the last of page 1's eleven columns.
+        Assert.Equal("10", tables[0].Descendants("CELLZONE").First().Attribute("EndColAddr").Value);
         Assert.Equal(new[] { "월", "주", "기간", "음악", "미술", "영어", "창의적체험활동" }, Cells(Rows(tables[2])[1]));
     }
 

@@ -34,8 +34,7 @@ namespace System.Data.OleDb
 
         public OleDbCommand(string sql, OleDbConnection connection)
         {
-            // Jet reads "x <> null" as "x Is Not Null"; SQLite's comparison with NULL matches nothing.
-            command = new SqliteCommand(Regex.Replace(sql, @"<>\s*null\b", "is not null", RegexOptions.IgnoreCase), connection.sqlite);
+            command = new SqliteCommand(sql, connection.sqlite);
             Parameters = new OleDbParameterCollection(command);
         }
 
