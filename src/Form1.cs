@@ -126,14 +126,13 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             String label1_o = "8";
             String label2_o = "24";
             String label3_o = "9";
-            float goheng1 = (float)148.0;
-            float goheng2 = (float)147.0;
-            float goheng3 = (float)147.0;
+            float goheng1 = 148f;
+            float goheng2 = 147f;
+            float goheng3 = 147f;
             // ghakyn picks the template folder. Grades 1–2 share "12", 3–4 use "4" and 5–6 use
             // "56"; any other value, such as "33", is used as given.
-            string g_folg = yyear;
-            string ghakyn = g_folg;
-            if (g_folg == "1" || g_folg == "2")
+            string ghakyn = yyear;
+            if (yyear == "1" || yyear == "2")
             {
                 ghakyn = "12";
                 label1 = "8";
@@ -147,11 +146,11 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun1 = new String[] { "レs1" };
                 subject_name_s1 = new String[] { "슬기로운생활", "즐거운생활", "창의적체험활동" };
                 subject_sgubun_s1 = new String[] { };
-                goheng1 = (float)190.0;
-                goheng2 = (float)190.0;
+                goheng1 = 190f;
+                goheng2 = 190f;
                 number_of_subject1 = 2;
             }
-            else if (g_folg == "33")
+            else if (yyear == "33")
             {
                 label1 = "9";
                 label1_s = "9";
@@ -169,11 +168,11 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun_s1 = new String[] { };
                 subject_name_o1 = new String[] { "음악", "미술", "영어", "창의적체험활동" };
                 subject_sgubun_o1 = new String[] { };
-                goheng1 = (float)148.0;
-                goheng2 = (float)141.0;
-                goheng3 = (float)141.0;
+                goheng1 = 148f;
+                goheng2 = 141f;
+                goheng3 = 141f;
             }
-            else if (g_folg =="3"||g_folg=="4")
+            else if (yyear =="3"||yyear=="4")
             {
                 ghakyn = "4";
                 label1 = "9";
@@ -192,11 +191,11 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun_s1 = new String[] { };
                 subject_name_o1 = new String[] { "음악", "미술","창의적체험활동" };
                 subject_sgubun_o1 = new String[] { };
-                goheng1 = (float)190.0;
-                goheng2 = (float)141.0;
-                goheng3 = (float)190.0;
+                goheng1 = 190f;
+                goheng2 = 141f;
+                goheng3 = 190f;
             }
-            else if (g_folg == "5" || g_folg == "6")
+            else if (yyear == "5" || yyear == "6")
             {
                 ghakyn = "56";
                 label1 = "8";
@@ -215,9 +214,9 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun_s1 = new String[] { };
                 subject_name_o1 = new String[] { "음악", "미술", "영어", "창의적체험활동" };
                 subject_sgubun_o1 = new String[] { };
-                goheng1 = (float)190.0;
-                goheng2 = (float)141.0;
-                goheng3 = (float)141.0;
+                goheng1 = 190f;
+                goheng2 = 141f;
+                goheng3 = 141f;
             }
             String[][] subject_namee = new String[3][] { subject_name1, subject_name_s1, subject_name_o1 };
             // Despite the names, subject_sgubunn holds the sub-labels and label_puo holds the
@@ -239,7 +238,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             String[] glang1 = IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont").Split('ロ');
             Font roundfont = new Font(glang1[3], 7);
             String[] tap_name = new String[] { "ypone", "yptwo" };
-            for (int f1 = 0; f1 < 2; f1++)
+            for (int f1 = 0; f1 < tap_name.Length; f1++)
             {
                 String semester = "1";
                 // Semester 2 refills all nine lists from yptwo, so they are cleared first.
@@ -507,7 +506,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     }
                     if (f1 ==0)
                     {
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < zong4end.Length; i++)
                         {
                             compway.Add(zong4end[i]);
                         }
@@ -573,7 +572,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                 }
                             }
                             mkeight = 0;
-                            chtu = false; ;
+                            chtu = false;
                         }
                         if (chtu == false)
                             break;
@@ -771,7 +770,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // compway holds four totals per page from semester 1, with unused
                             // slots at 0. Page e, subject z therefore sits at 4*e + z; e.g. page
                             // 1, subject 2 reads compway[6].
-                            int cvbo = zong4end[z] + compway[z + (4 * e)];
+                            int cvbo = zong4end[z] + compway[z + (zong4end.Length * e)];
                             courseB.Replace(bsborder[z], "2학기:" + zong4end[z] + "     연간:" + cvbo);
                         }
                     }
@@ -779,11 +778,10 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     courseB.Replace("월", "계");
                     courseA.Append(courseB);
                     courseB.Remove(0, courseB.Length);
-                    int rok2 = rowndf + 1;
                     // Replacing in all of courseA affects only this page, because earlier pages'
                     // placeholders are already filled. Rows are numbered from 0, with 0–2 as the
                     // header, so the count is the last row index + 1.
-                    courseA.Replace("レ로카운트", rok2.ToString());
+                    courseA.Replace("レ로카운트", (rowndf + 1).ToString());
                     courseA.Replace("レ엔드로", rowndf.ToString());
                 }
                 if (f1 == 0)
