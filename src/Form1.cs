@@ -26,9 +26,9 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
         /// Runs the whole export during construction. InitializeComponent is not called, so on this
         /// path the form has no controls.
         /// </summary>
-        public Form1(String ayear)
+        public Form1(String grade)
         {
-            save_jindo_all_hml_f(ayear);
+            save_jindo_all_hml_f(grade);
             
         }
         private void button1_Click(object sender, EventArgs e)
@@ -37,20 +37,20 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             save_jindo_all_hml_f("3");
         }
 
-        private void save_jindo_all_hml_f(string yyear)
+        private void save_jindo_all_hml_f(string grade)
         {
             g_siilsu_get.Form1 g_siilsu = new g_siilsu_get.Form1(1);
-            List<String>[] g_pd;
-            bool inh1 = false;
-            // With bangno set to "1", week cells show labels from g_pd instead of week numbers.
+            List<String>[] week_labels;
+            bool week_labels_on = false;
+            // With bangno set to "1", week cells show labels from week_labels instead of week numbers.
             if (IniControl.getIni(".\\sett.ini", "set", "bangno") == "1")
             {
-                inh1 = true;
-                g_pd = g_siilsu.conv_bangsisu();
+                week_labels_on = true;
+                week_labels = g_siilsu.conv_bangsisu();
             }
             else
             {
-                g_pd = null;
+                week_labels = null;
             }
             // bigop stays "0" when reading the setting throws.
             string bigop = "0";
@@ -68,19 +68,19 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             OleDbCommand MyCommand_year = new OleDbCommand(Sql_year, conn_year);
             OleDbDataReader reader_year = MyCommand_year.ExecuteReader();
             reader_year.Read();
-            int g_2star = int.Parse(reader_year[0].ToString());
+            int semester2_start = int.Parse(reader_year[0].ToString());
             reader_year.Close();
             conn_year.Close();
-            bool g_gyear_azz = true;
+            bool renumber_semester2 = true;
             if (IniControl.getIni(".\\sett.ini", "set", "st2week") != "1")
             {
-                g_gyear_azz = false;
+                renumber_semester2 = false;
             }
             else
             {
                 // One less than stw, so subtracting it turns week stw into 1. This is used only
                 // when st2week is "1".
-                g_2star--;
+                semester2_start--;
             }
             string ConStr1 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb";
             OleDbConnection conn1 = new OleDbConnection(ConStr1);
@@ -97,15 +97,15 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             List<String> end_month = new List<String>(30);
             List<String> dig_month = new List<String>(30);
             List<String> cost_month = new List<String>(30);
-            List<int> compway = new List<int>(12);
+            List<int> semester1_totals = new List<int>(12);
             // Placeholder tokens for up to four subject columns per page, so no page's subject
             // list may exceed four entries.
-            String[] asborder = { "レa1", "レa2", "レa3" ,"レa4"};
-            String[] bsborder = { "レb", "レc", "レd" ,"レe"};
-            String[] csborder = { "レ교과1", "レ교과2", "レ교과3" ,"レ교과4"};
+            String[] text_tokens = { "レa1", "レa2", "レa3" ,"レa4"};
+            String[] count_tokens = { "レb", "レc", "レd" ,"レe"};
+            String[] subject_tokens = { "レ교과1", "レ교과2", "レ교과3" ,"レ교과4"};
             // Number of pages per semester. It indexes the three-entry page arrays, so it must be
             // 3 or less.
-            int number_of_subject1 = 3;
+            int number_of_pages = 3;
             String[] subject_name1 = { "국어", "국어", "사회", "도덕" };
             String[] subject_name2 = { "듣말쓰", "읽기" };
             String[] subject_sgubun1 = { "レs1", "レs2" };
@@ -115,52 +115,52 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             String[] subject_name_o1 = { "국어", "국어", "사회", "도덕" };
             String[] subject_name_o2 = { "듣말쓰", "읽기" };
             String[] subject_sgubun_o1 = { "レs1", "レs2" };
-            String label1 = "8";
-            String label2 = "24";
-            String label3 = "9";
+            String char_shape = "8";
+            String border_fill = "24";
+            String end_col = "9";
             
-            String label1_s = "8";
-            String label2_s = "24";
-            String label3_s = "9";
+            String char_shape_s = "8";
+            String border_fill_s = "24";
+            String end_col_s = "9";
             
-            String label1_o = "8";
-            String label2_o = "24";
-            String label3_o = "9";
-            float goheng1 = 148f;
-            float goheng2 = 147f;
-            float goheng3 = 147f;
-            // ghakyn picks the template folder. Grades 1–2 share "12", 3–4 use "4" and 5–6 use
-            // "56"; any other value, such as "33", is used as given.
-            string ghakyn = yyear;
-            if (yyear == "1" || yyear == "2")
+            String char_shape_o = "8";
+            String border_fill_o = "24";
+            String end_col_o = "9";
+            float text_width1 = 148f;
+            float text_width2 = 147f;
+            float text_width3 = 147f;
+            // Grades 1–2 share the template folder "12", 3–4 use "4" and 5–6 use "56"; any other
+            // value, such as "33", is used as given.
+            string template_folder = grade;
+            if (grade == "1" || grade == "2")
             {
-                ghakyn = "12";
-                label1 = "8";
-                label1_s = "8";
-                label2 = "20";
-                label2_s ="20";
-                label3 = "8";
-                label3_s = "8";
+                template_folder = "12";
+                char_shape = "8";
+                char_shape_s = "8";
+                border_fill = "20";
+                border_fill_s ="20";
+                end_col = "8";
+                end_col_s = "8";
                 subject_name1 = new String[] { "국어", "수학", "바른생활" };
                 subject_name2 = new String[] { "국어" };
                 subject_sgubun1 = new String[] { "レs1" };
                 subject_name_s1 = new String[] { "슬기로운생활", "즐거운생활", "창의적체험활동" };
                 subject_sgubun_s1 = new String[] { };
-                goheng1 = 190f;
-                goheng2 = 190f;
-                number_of_subject1 = 2;
+                text_width1 = 190f;
+                text_width2 = 190f;
+                number_of_pages = 2;
             }
-            else if (yyear == "33")
+            else if (grade == "33")
             {
-                label1 = "9";
-                label1_s = "9";
-                label1_o = "9";
-                label2 = "25";
-                label2_s = "25";
-                label2_o = "25";
-                label3 = "10";
-                label3_s = "10";
-                label3_o = "10";
+                char_shape = "9";
+                char_shape_s = "9";
+                char_shape_o = "9";
+                border_fill = "25";
+                border_fill_s = "25";
+                border_fill_o = "25";
+                end_col = "10";
+                end_col_s = "10";
+                end_col_o = "10";
                 subject_name1 = new String[] { "국어", "국어", "국어", "수학" };
                 subject_name2 = new String[] { "듣말", "읽기", "쓰기" };
                 subject_sgubun1 = new String[] { "レs1", "レs2", "レs3" };
@@ -168,22 +168,22 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun_s1 = new String[] { };
                 subject_name_o1 = new String[] { "음악", "미술", "영어", "창의적체험활동" };
                 subject_sgubun_o1 = new String[] { };
-                goheng1 = 148f;
-                goheng2 = 141f;
-                goheng3 = 141f;
+                text_width1 = 148f;
+                text_width2 = 141f;
+                text_width3 = 141f;
             }
-            else if (yyear =="3"||yyear=="4")
+            else if (grade =="3"||grade=="4")
             {
-                ghakyn = "4";
-                label1 = "9";
-                label1_s = "9";
-                label1_o = "9";
-                label2 = "20";
-                label2_s = "20";
-                label2_o = "20";
-                label3 = "8";
-                label3_s = "10";
-                label3_o = "8";
+                template_folder = "4";
+                char_shape = "9";
+                char_shape_s = "9";
+                char_shape_o = "9";
+                border_fill = "20";
+                border_fill_s = "20";
+                border_fill_o = "20";
+                end_col = "8";
+                end_col_s = "10";
+                end_col_o = "8";
                 subject_name1 = new String[] { "국어", "사회", "도덕" };
                 subject_name2 = new String[] { "국어" };
                 subject_sgubun1 = new String[] { "レs1" };
@@ -191,22 +191,22 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun_s1 = new String[] { };
                 subject_name_o1 = new String[] { "음악", "미술","창의적체험활동" };
                 subject_sgubun_o1 = new String[] { };
-                goheng1 = 190f;
-                goheng2 = 141f;
-                goheng3 = 190f;
+                text_width1 = 190f;
+                text_width2 = 141f;
+                text_width3 = 190f;
             }
-            else if (yyear == "5" || yyear == "6")
+            else if (grade == "5" || grade == "6")
             {
-                ghakyn = "56";
-                label1 = "8";
-                label1_s = "8";
-                label1_o = "8";
-                label2 = "20";
-                label2_s = "20";
-                label2_o = "20";
-                label3 = "8";
-                label3_s = "10";
-                label3_o = "10";
+                template_folder = "56";
+                char_shape = "8";
+                char_shape_s = "8";
+                char_shape_o = "8";
+                border_fill = "20";
+                border_fill_s = "20";
+                border_fill_o = "20";
+                end_col = "8";
+                end_col_s = "10";
+                end_col_o = "10";
                 subject_name1 = new String[] { "국어", "사회", "도덕" };
                 subject_name2 = new String[] { "국어" };
                 subject_sgubun1 = new String[] { "レs1" };
@@ -214,20 +214,19 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 subject_sgubun_s1 = new String[] { };
                 subject_name_o1 = new String[] { "음악", "미술", "영어", "창의적체험활동" };
                 subject_sgubun_o1 = new String[] { };
-                goheng1 = 190f;
-                goheng2 = 141f;
-                goheng3 = 141f;
+                text_width1 = 190f;
+                text_width2 = 141f;
+                text_width3 = 141f;
             }
-            String[][] subject_namee = new String[3][] { subject_name1, subject_name_s1, subject_name_o1 };
-            // Despite the names, subject_sgubunn holds the sub-labels and label_puo holds the
-            // tokens they replace. Each page needs at least as many sub-labels as tokens.
-            String[][] subject_sgubunn = new String[3][] { subject_name2, subject_name_s2, subject_name_o2 };
-            String[][] label_puo = new String[3][] { subject_sgubun1, subject_sgubun_s1, subject_sgubun_o1 };
-            String[] label_1 = { label1, label1_s, label1_o };
-            String[] label_2 = { label2, label2_s, label2_o };
-            String[] label_3 = { label3, label3_s, label3_o };
-            float[] goheng_g = { goheng1, goheng2, goheng3 };
-            string forfirst1 = ".\\prt_db\\jindo_all\\" + ghakyn + "\\jindo_pfdb_";
+            String[][] subject_names = new String[3][] { subject_name1, subject_name_s1, subject_name_o1 };
+            // Each page needs at least as many sub-labels as tokens they replace.
+            String[][] sub_labels = new String[3][] { subject_name2, subject_name_s2, subject_name_o2 };
+            String[][] sub_label_tokens = new String[3][] { subject_sgubun1, subject_sgubun_s1, subject_sgubun_o1 };
+            String[] char_shapes = { char_shape, char_shape_s, char_shape_o };
+            String[] border_fills = { border_fill, border_fill_s, border_fill_o };
+            String[] end_cols = { end_col, end_col_s, end_col_o };
+            float[] text_widths = { text_width1, text_width2, text_width3 };
+            string template_prefix = ".\\prt_db\\jindo_all\\" + template_folder + "\\jindo_pfdb_";
 
             StringBuilder courseA = new StringBuilder(700000);
             StringBuilder courseB = new StringBuilder(40000);
@@ -235,8 +234,8 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             conn.Open();
             // gfont must hold at least six parts separated by 'ロ'. Part 3 also builds the font
             // passed to the line count.
-            String[] glang1 = IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont").Split('ロ');
-            Font roundfont = new Font(glang1[3], 7);
+            String[] gfont = IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont").Split('ロ');
+            Font cell_font = new Font(gfont[3], 7);
             String[] tap_name = new String[] { "ypone", "yptwo" };
             for (int f1 = 0; f1 < tap_name.Length; f1++)
             {
@@ -284,7 +283,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 List<String>[] getcmonend = { this_month, super_month, end_month };
                 List<String>[] getweekend = {str_month,start_month,dig_month};
                 List<String>[] getrowend = {cost_start_month,actuend_month, cost_month };
-                for (int e = 0; e < number_of_subject1; e++)
+                for (int e = 0; e < number_of_pages; e++)
                 {
                     List<int> a1end = new List<int>(12);
                     List<int> box_rowend = new List<int>(30);
@@ -308,7 +307,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     {
                         string[] onerow2 = { "", "", "", "" };
                         int col_total = 0;
-                        for (int a = 0; a < subject_namee[e].Length; a++)
+                        for (int a = 0; a < subject_names[e].Length; a++)
                         {
                             ro_seq3.Clear();
                             ro_totalsunk3.Clear();
@@ -316,7 +315,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // The table is named by the first character of the subject name, so
                             // repeated subject names read the same table. Positional "?"
                             // parameters bind in the order they are added.
-                            string sql35032 = "Select sdan, scs, stjun From " + subject_namee[e][a][0] + " where aweekt = ? and sgno is not null order by sgno";
+                            string sql35032 = "Select sdan, scs, stjun From " + subject_names[e][a][0] + " where aweekt = ? and sgno is not null order by sgno";
                             OleDbCommand MyCommand35032 = new OleDbCommand(sql35032, conn2);
                             MyCommand35032.Parameters.AddWithValue("?", getweekend[e][b]);
                             OleDbDataReader reader35032 = MyCommand35032.ExecuteReader();
@@ -382,7 +381,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                     // Subjects starting with '창' list units on one line, each
                                     // marked "◈" and without scs values. Other subjects get one
                                     // line per unit, with the values in parentheses.
-                                    if (subject_namee[e][a][0] != '창')
+                                    if (subject_names[e][a][0] != '창')
                                     {
                                         rotgrr += ro_seq3[s] + "(" + ro_totalsunk3[s] + ")\r\n";
                                     }
@@ -394,7 +393,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             }
                             rotgrr = rotgrr.Trim();
                             string sql3r;
-                            if (subject_namee[e][a][0] != '창')
+                            if (subject_names[e][a][0] != '창')
                             {
                                 sql3r = "Select count(sno) From 행 Where aweekt = ? and subj = ?";
                             }
@@ -406,16 +405,16 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             }
                             OleDbCommand MyCommand3r = new OleDbCommand(sql3r, conn2);
                             MyCommand3r.Parameters.AddWithValue("?", getweekend[e][b]);
-                            if (subject_namee[e][a][0] != '창')
+                            if (subject_names[e][a][0] != '창')
                             {
-                                MyCommand3r.Parameters.AddWithValue("?", subject_namee[e][a][0].ToString());
+                                MyCommand3r.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
                             }
                             int i_roseqmax = (int)MyCommand3r.ExecuteScalar();
                             if (i_roseqmax > 0)
                             {
                                 string wrtw = "";
 
-                                if (subject_namee[e][a][0] != '창')
+                                if (subject_names[e][a][0] != '창')
                                 {
                                     sql3r = "Select sub From 행 Where aweekt = ? and subj = ? order by sgno";
                                 }
@@ -425,9 +424,9 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                 }
                                 MyCommand3r = new OleDbCommand(sql3r, conn2);
                                 MyCommand3r.Parameters.AddWithValue("?", getweekend[e][b]);
-                                if (subject_namee[e][a][0] != '창')
+                                if (subject_names[e][a][0] != '창')
                                 {
-                                    MyCommand3r.Parameters.AddWithValue("?", subject_namee[e][a][0].ToString());
+                                    MyCommand3r.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
                                 }
                                 OleDbDataReader reader3r = MyCommand3r.ExecuteReader();
                                 while (reader3r.Read())
@@ -460,7 +459,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // Row height comes from the line count for the row's texts: one line
                             // gives 800, otherwise lines*700+300, e.g. 3 lines give 2400. Only
                             // non-empty weeks get an entry.
-                            int box_line_2 = g_siilsu.get_boxlines_array(onerow2, goheng_g[e], roundfont);
+                            int box_line_2 = g_siilsu.get_boxlines_array(onerow2, text_widths[e], cell_font);
                             if (box_line_2 == 1)
                             {
                                 box_heightend.Add(800);
@@ -484,7 +483,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             getweekend[e][b] = "ヲ";
                             getrowend[e][b] = "ヲ";
                             getcmonend[e][b] = "ヲ";
-                            for (int h = 0; h < subject_namee[e].Length; h++)
+                            for (int h = 0; h < subject_names[e].Length; h++)
                             {
                                 two_by_fournn[h][b] = "ヲ";
                                 one_by_fournn[h][b] = 999;
@@ -498,7 +497,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         getweekend[e].Remove("ヲ");
                         getrowend[e].Remove("ヲ");
                         getcmonend[e].Remove("ヲ");
-                        for (int h = 0; h < subject_namee[e].Length; h++)
+                        for (int h = 0; h < subject_names[e].Length; h++)
                         {
                             two_by_fournn[h].Remove("ヲ");
                             one_by_fournn[h].Remove(999);
@@ -508,7 +507,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     {
                         for (int i = 0; i < zong4end.Length; i++)
                         {
-                            compway.Add(zong4end[i]);
+                            semester1_totals.Add(zong4end[i]);
                         }
                     }
                     // mkeight is what remains of 65090 after the computed row heights; the loops
@@ -620,22 +619,22 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     }
                     box_rowend.Reverse();
                     int a1end2 = e + 1;
-                    string opsql3_t = g_siilsu.get_fromfile(forfirst1 + "2tablehead" + a1end2);
-                    string opsql3_b = g_siilsu.get_fromfile(forfirst1 + "3row" + a1end2 + "1");
-                    string opsql3_z = g_siilsu.get_fromfile(forfirst1 + "3row" + a1end2 + "2");
-                    string opsql3_c = g_siilsu.get_fromfile(forfirst1 + "cellmoon");
+                    string opsql3_t = g_siilsu.get_fromfile(template_prefix + "2tablehead" + a1end2);
+                    string opsql3_b = g_siilsu.get_fromfile(template_prefix + "3row" + a1end2 + "1");
+                    string opsql3_z = g_siilsu.get_fromfile(template_prefix + "3row" + a1end2 + "2");
+                    string opsql3_c = g_siilsu.get_fromfile(template_prefix + "cellmoon");
 
                     // The document header and font settings are added only once, before the first
                     // page of semester 1.
                     if (e == 0&&f1 ==0)
                     {
-                        courseA.Append(g_siilsu.get_fromfile(forfirst1 + "1pre"));
-                        courseA.Replace("レ폰트1", glang1[4]);
-                        courseA.Replace("レ폰트3", glang1[3]);
-                        courseA.Replace("レ폰트4", glang1[2]);
-                        courseA.Replace("レ폰트5", glang1[1]);
-                        courseA.Replace("レ폰트2", glang1[0]);
-                        courseA.Replace("レ배경색1", glang1[5]);
+                        courseA.Append(g_siilsu.get_fromfile(template_prefix + "1pre"));
+                        courseA.Replace("レ폰트1", gfont[4]);
+                        courseA.Replace("レ폰트3", gfont[3]);
+                        courseA.Replace("レ폰트4", gfont[2]);
+                        courseA.Replace("レ폰트5", gfont[1]);
+                        courseA.Replace("レ폰트2", gfont[0]);
+                        courseA.Replace("レ배경색1", gfont[5]);
                     }
                     courseB.Append(opsql3_t);
                     // The user value needs at least two parts separated by '_'.
@@ -643,13 +642,13 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     courseB.Replace("レ학교", g_schoolper[0] + " " + g_schoolper[1]);
                     courseB.Replace("レ학년", IniControl.getIni(".\\inis.ini", "ayear", "ayear") + "학년도 " + semester + "학기");
                     courseB.Replace("レ교과지도계획", "연간 교육과정 진도표");
-                    for (int a = 0; a < subject_namee[e].Length; a++)
+                    for (int a = 0; a < subject_names[e].Length; a++)
                     {
-                        courseB.Replace(csborder[a], subject_namee[e][a]);
+                        courseB.Replace(subject_tokens[a], subject_names[e][a]);
                     }
-                    for (int o = 0; o < label_puo[e].Length; o++)
+                    for (int o = 0; o < sub_label_tokens[e].Length; o++)
                     {
-                        courseB.Replace(label_puo[e][o], subject_sgubunn[e][o]);
+                        courseB.Replace(sub_label_tokens[e][o], sub_labels[e][o]);
                     }
                     int fdep = 0;
                     a1end.Clear();
@@ -662,7 +661,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         }
                     }
                     courseB.Replace("レ셀존카운트", fdep.ToString());
-                    String cellzone_s = "<CELLZONE BorderFill=\"" + label_2[e] + "\" EndColAddr=\"" + label_3[e] + "\" EndRowAddr=\"";
+                    String cellzone_s = "<CELLZONE BorderFill=\"" + border_fills[e] + "\" EndColAddr=\"" + end_cols[e] + "\" EndRowAddr=\"";
                     String cellzone_m = "\" StartColAddr=\"0\" StartRowAddr=\"";
                     String cellzone_e = "\" />";
                     int cellstart1 = 3;
@@ -708,30 +707,30 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         // and before subject text (which may contain these characters) is
                         // inserted.
                         courseB.Replace("월", getcmonend[e][a]);
-                        if (g_gyear_azz == true && semester == "2")
+                        if (renumber_semester2 == true && semester == "2")
                         {
-                            if (inh1 == false)
+                            if (week_labels_on == false)
                             {
                                 // With st2week set, semester 2 weeks are renumbered from its first
-                                // week. If stw is 20, g_2star is 19 and week 21 shows as 2. The
-                                // g_pd branch subtracts one more to get a zero-based index.
-                                int som5e = int.Parse(getweekend[e][a]) - g_2star;
+                                // week. If stw is 20, semester2_start is 19 and week 21 shows as 2. The
+                                // week_labels branch subtracts one more to get a zero-based index.
+                                int som5e = int.Parse(getweekend[e][a]) - semester2_start;
                                 courseB.Replace("주", som5e.ToString());
                             }
                             else
                             {
-                                int som5e = int.Parse(getweekend[e][a]) - g_2star - 1;
-                                courseB.Replace("주", g_pd[f1][som5e]);
+                                int som5e = int.Parse(getweekend[e][a]) - semester2_start - 1;
+                                courseB.Replace("주", week_labels[f1][som5e]);
                             }
                         }
-                        else if (inh1 == false)
+                        else if (week_labels_on == false)
                         {
                             courseB.Replace("주", getweekend[e][a]);
                         }
                         else
                         {
-                            // g_pd rows are zero-based, so week n reads entry n - 1.
-                            courseB.Replace("주", g_pd[f1][int.Parse(getweekend[e][a]) - 1]);
+                            // week_labels rows are zero-based, so week n reads entry n - 1.
+                            courseB.Replace("주", week_labels[f1][int.Parse(getweekend[e][a]) - 1]);
                         }
                         // pd must hold "x.y~x.y". g1 and g2 take the part after the dot on each
                         // side, e.g. "3.2~3.6" gives 2 and 6.
@@ -739,39 +738,39 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         courseB.Replace("g1", dateand1[0].Split('.')[1]);
                         courseB.Replace("g2", dateand1[1].Split('.')[1]);
 
-                        for (int z = 0; z < subject_namee[e].Length; z++)
+                        for (int z = 0; z < subject_names[e].Length; z++)
                         {
-                            courseB.Replace(asborder[z], g_siilsu.get_tag2("2", label_1[e], two_by_fournn[z][a]));
+                            courseB.Replace(text_tokens[z], g_siilsu.get_tag2("2", char_shapes[e], two_by_fournn[z][a]));
 
 
-                            courseB.Replace(bsborder[z], one_by_fournn[z][a].ToString());
+                            courseB.Replace(count_tokens[z], one_by_fournn[z][a].ToString());
                         }
                         courseA.Append(courseB);
                         courseB.Remove(0, courseB.Length);
                     }
                     rowndf += 1;
-                    courseB.Append(g_siilsu.get_fromfile(forfirst1 + "3row" + a1end2 + "3"));
+                    courseB.Append(g_siilsu.get_fromfile(template_prefix + "3row" + a1end2 + "3"));
                     courseB.Replace("レ높", "1000");
                     courseB.Replace("レ로에", rowndf.ToString());
-                    // Semester 1 prints plain totals, which compway already holds. Semester 2
+                    // Semester 1 prints plain totals, which semester1_totals already holds. Semester 2
                     // prints its own total and the year total.
                     if (f1 == 0)
                     {
-                        for (int z = 0; z < subject_namee[e].Length; z++)
+                        for (int z = 0; z < subject_names[e].Length; z++)
                         {
-                            courseB.Replace(bsborder[z], zong4end[z].ToString());
+                            courseB.Replace(count_tokens[z], zong4end[z].ToString());
                         }
 
                     }
                     else
                     {
-                        for (int z = 0; z < subject_namee[e].Length; z++)
+                        for (int z = 0; z < subject_names[e].Length; z++)
                         {
-                            // compway holds four totals per page from semester 1, with unused
+                            // semester1_totals holds four totals per page from semester 1, with unused
                             // slots at 0. Page e, subject z therefore sits at 4*e + z; e.g. page
-                            // 1, subject 2 reads compway[6].
-                            int cvbo = zong4end[z] + compway[z + (zong4end.Length * e)];
-                            courseB.Replace(bsborder[z], "2학기:" + zong4end[z] + "     연간:" + cvbo);
+                            // 1, subject 2 reads semester1_totals[6].
+                            int cvbo = zong4end[z] + semester1_totals[z + (zong4end.Length * e)];
+                            courseB.Replace(count_tokens[z], "2학기:" + zong4end[z] + "     연간:" + cvbo);
                         }
                     }
                     // In the total row, the month cell shows "계".
@@ -795,9 +794,9 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             conn.Close();
             conn1.Close();
             conn3.Close();
-            courseA.Append(g_siilsu.get_fromfile(forfirst1 + "5tail"));
+            courseA.Append(g_siilsu.get_fromfile(template_prefix + "5tail"));
 
-            roundfont.Dispose();
+            cell_font.Dispose();
             // StreamWriter writes UTF-8 text. The .hwp file is then opened through its shell
             // association.
             StreamWriter txtstream = new StreamWriter(@".\hwp\전과목진도표.hwp");
