@@ -16,7 +16,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
     {
         private IContainer components;
         private Button button1;
-        string ConStr3 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sm_md.mdb";
+        string ConStr_md = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sm_md.mdb";
         
         public Form1()
         {
@@ -82,12 +82,12 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 // when st2week is "1".
                 semester2_start--;
             }
-            string ConStr1 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb";
-            OleDbConnection conn1 = new OleDbConnection(ConStr1);
-            conn1.Open();
-            string ConStr2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
-            OleDbConnection conn3 = new OleDbConnection(ConStr2);
-            conn3.Open();
+            string ConStr_sj1 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb";
+            OleDbConnection conn_sj1 = new OleDbConnection(ConStr_sj1);
+            conn_sj1.Open();
+            string ConStr_sj2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
+            OleDbConnection conn_sj2 = new OleDbConnection(ConStr_sj2);
+            conn_sj2.Open();
             List<String> this_month = new List<String>(30);
             List<String> str_month = new List<String>(30);
             List<String> cost_start_month = new List<String>(30);
@@ -230,14 +230,14 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
 
             StringBuilder courseA = new StringBuilder(700000);
             StringBuilder courseB = new StringBuilder(40000);
-            OleDbConnection conn = new OleDbConnection(ConStr3);
-            conn.Open();
+            OleDbConnection conn_md = new OleDbConnection(ConStr_md);
+            conn_md.Open();
             // gfont must hold at least six parts separated by 'ロ'. Part 3 also builds the font
             // passed to the line count.
             String[] gfont = IniControl.getIni(".\\printhml.ini", "gyangsic", "gfont").Split('ロ');
             Font cell_font = new Font(gfont[3], 7);
-            String[] tap_name = new String[] { "ypone", "yptwo" };
-            for (int f1 = 0; f1 < tap_name.Length; f1++)
+            String[] week_tables = new String[] { "ypone", "yptwo" };
+            for (int f1 = 0; f1 < week_tables.Length; f1++)
             {
                 String semester = "1";
                 // Semester 2 refills all nine lists from yptwo, so they are cleared first.
@@ -255,28 +255,28 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     cost_start_month.Clear();
                     semester = "2";
                 }
-                OleDbConnection conn2;
-                if (f1 == 0) conn2 = conn1;
-                else conn2 = conn3;
+                OleDbConnection conn_sj;
+                if (f1 == 0) conn_sj = conn_sj1;
+                else conn_sj = conn_sj2;
 
                 // One row per week, ordered by pw, giving week, pd and pm.
-                string Sql3 = "Select pw, pd, pm From "+tap_name[f1]+" order by pw";
-                OleDbCommand MyCommand3 = new OleDbCommand(Sql3, conn);
-                OleDbDataReader reader3 = MyCommand3.ExecuteReader();
-                while (reader3.Read())
+                string Sql_week = "Select pw, pd, pm From "+week_tables[f1]+" order by pw";
+                OleDbCommand MyCommand_week = new OleDbCommand(Sql_week, conn_md);
+                OleDbDataReader reader_week = MyCommand_week.ExecuteReader();
+                while (reader_week.Read())
                 {
-                    str_month.Add(reader3[0].ToString());
-                    start_month.Add(reader3[0].ToString());
-                    dig_month.Add(reader3[0].ToString());
-                    cost_start_month.Add(reader3[1].ToString());
-                    actuend_month.Add(reader3[1].ToString());
-                    cost_month.Add(reader3[1].ToString());
-                    string cmonnned = reader3[2].ToString();
-                    this_month.Add(cmonnned);
-                    super_month.Add(cmonnned);
-                    end_month.Add(cmonnned);
+                    str_month.Add(reader_week[0].ToString());
+                    start_month.Add(reader_week[0].ToString());
+                    dig_month.Add(reader_week[0].ToString());
+                    cost_start_month.Add(reader_week[1].ToString());
+                    actuend_month.Add(reader_week[1].ToString());
+                    cost_month.Add(reader_week[1].ToString());
+                    string month = reader_week[2].ToString();
+                    this_month.Add(month);
+                    super_month.Add(month);
+                    end_month.Add(month);
                 }
-                reader3.Close();
+                reader_week.Close();
                 // The three lists in each group hold the same column, one copy per page e = 0, 1,
                 // 2. Empty weeks are removed page by page, so each page needs its own copy; a
                 // removal on one page must not shift the indexes of another.
@@ -315,46 +315,46 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // The table is named by the first character of the subject name, so
                             // repeated subject names read the same table. Positional "?"
                             // parameters bind in the order they are added.
-                            string sql35032 = "Select sdan, scs, stjun From " + subject_names[e][a][0] + " where aweekt = ? and sgno is not null order by sgno";
-                            OleDbCommand MyCommand35032 = new OleDbCommand(sql35032, conn2);
-                            MyCommand35032.Parameters.AddWithValue("?", getweekend[e][b]);
-                            OleDbDataReader reader35032 = MyCommand35032.ExecuteReader();
-                            while (reader35032.Read())
+                            string Sql_unit = "Select sdan, scs, stjun From " + subject_names[e][a][0] + " where aweekt = ? and sgno is not null order by sgno";
+                            OleDbCommand MyCommand_unit = new OleDbCommand(Sql_unit, conn_sj);
+                            MyCommand_unit.Parameters.AddWithValue("?", getweekend[e][b]);
+                            OleDbDataReader reader_unit = MyCommand_unit.ExecuteReader();
+                            while (reader_unit.Read())
                             {
                                 // An sdan of "0" is listed under the fixed end-of-semester summary
                                 // label instead of a unit name.
-                                if (reader35032[0].ToString() != "0")
+                                if (reader_unit[0].ToString() != "0")
                                 {
                                     // bigop puts stjun before sdan (1) or after it (2); any other
                                     // value uses sdan alone.
                                     if (bigop == "0")
                                     {
-                                        ro_seq3.Add(reader35032[0].ToString());
+                                        ro_seq3.Add(reader_unit[0].ToString());
 
                                     }
                                     else if (bigop == "1")
                                     {
-                                        ro_seq3.Add(reader35032[2].ToString() + reader35032[0].ToString());
+                                        ro_seq3.Add(reader_unit[2].ToString() + reader_unit[0].ToString());
 
                                     }
                                     else if (bigop == "2")
                                     {
-                                        ro_seq3.Add(reader35032[0].ToString() + reader35032[2].ToString());
+                                        ro_seq3.Add(reader_unit[0].ToString() + reader_unit[2].ToString());
 
                                     }
                                     else
                                     {
-                                        ro_seq3.Add(reader35032[0].ToString());
+                                        ro_seq3.Add(reader_unit[0].ToString());
                                     }
                                 }
                                 else
                                 {
                                     ro_seq3.Add("학기말 총정리");
                                 }
-                                ro_totalsunk3.Add(reader35032[1].ToString());
+                                ro_totalsunk3.Add(reader_unit[1].ToString());
                                 sunap++;
                             }
-                            reader35032.Close();
+                            reader_unit.Close();
                             int roseqmax = ro_seq3.Count - 1;
                             // Merges repeated unit names into the nearest earlier entry. Walking
                             // from the end makes chains collect at the first occurrence. Example:
@@ -392,48 +392,48 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                 }
                             }
                             rotgrr = rotgrr.Trim();
-                            string sql3r;
+                            string Sql_activity;
                             if (subject_names[e][a][0] != '창')
                             {
-                                sql3r = "Select count(sno) From 행 Where aweekt = ? and subj = ?";
+                                Sql_activity = "Select count(sno) From 행 Where aweekt = ? and subj = ?";
                             }
                             else
                             {
                                 // For '창', activities are counted across a fixed set of subj
                                 // codes. No subject parameter is bound, so only one "?" exists.
-                                sql3r = "Select count(sno) From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안')";
+                                Sql_activity = "Select count(sno) From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안')";
                             }
-                            OleDbCommand MyCommand3r = new OleDbCommand(sql3r, conn2);
-                            MyCommand3r.Parameters.AddWithValue("?", getweekend[e][b]);
+                            OleDbCommand MyCommand_activity = new OleDbCommand(Sql_activity, conn_sj);
+                            MyCommand_activity.Parameters.AddWithValue("?", getweekend[e][b]);
                             if (subject_names[e][a][0] != '창')
                             {
-                                MyCommand3r.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
+                                MyCommand_activity.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
                             }
-                            int i_roseqmax = (int)MyCommand3r.ExecuteScalar();
+                            int i_roseqmax = (int)MyCommand_activity.ExecuteScalar();
                             if (i_roseqmax > 0)
                             {
                                 string wrtw = "";
 
                                 if (subject_names[e][a][0] != '창')
                                 {
-                                    sql3r = "Select sub From 행 Where aweekt = ? and subj = ? order by sgno";
+                                    Sql_activity = "Select sub From 행 Where aweekt = ? and subj = ? order by sgno";
                                 }
                                 else
                                 {
-                                    sql3r = "Select sub From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안') order by sgno";
+                                    Sql_activity = "Select sub From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안') order by sgno";
                                 }
-                                MyCommand3r = new OleDbCommand(sql3r, conn2);
-                                MyCommand3r.Parameters.AddWithValue("?", getweekend[e][b]);
+                                MyCommand_activity = new OleDbCommand(Sql_activity, conn_sj);
+                                MyCommand_activity.Parameters.AddWithValue("?", getweekend[e][b]);
                                 if (subject_names[e][a][0] != '창')
                                 {
-                                    MyCommand3r.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
+                                    MyCommand_activity.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
                                 }
-                                OleDbDataReader reader3r = MyCommand3r.ExecuteReader();
-                                while (reader3r.Read())
+                                OleDbDataReader reader_activity = MyCommand_activity.ExecuteReader();
+                                while (reader_activity.Read())
                                 {
-                                    wrtw += reader3r[0].ToString() + ", ";
+                                    wrtw += reader_activity[0].ToString() + ", ";
                                 }
-                                reader3r.Close();
+                                reader_activity.Close();
                                 if (rotgrr == "")
                                 {
                                     // wrtw ends with ", ". Trim and then TrimEnd(',') remove both,
@@ -790,10 +790,10 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     courseA.Append(optails);
                 }
             }
-            // conn1 and conn3 stay open across both semesters because conn2 switches between them.
-            conn.Close();
-            conn1.Close();
-            conn3.Close();
+            // conn_sj1 and conn_sj2 stay open across both semesters because conn_sj switches between them.
+            conn_md.Close();
+            conn_sj1.Close();
+            conn_sj2.Close();
             courseA.Append(g_siilsu.get_fromfile(template_prefix + "5tail"));
 
             cell_font.Dispose();

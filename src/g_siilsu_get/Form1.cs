@@ -68,10 +68,10 @@ namespace dravalio.schoolmaster.g_siilsu_get
             int place = 0;
             OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sm_md.mdb");
             conn.Open();
-            foreach (String tap_name in new String[] { "ypone", "yptwo" })
+            foreach (String week_table in new String[] { "ypone", "yptwo" })
             {
                 start2 = year_pd.Count;
-                OleDbDataReader reader = new OleDbCommand("Select pm From " + tap_name + " order by pw", conn).ExecuteReader();
+                OleDbDataReader reader = new OleDbCommand("Select pm From " + week_table + " order by pw", conn).ExecuteReader();
                 while (reader.Read())
                 {
                     string month = reader[0].ToString();
