@@ -88,15 +88,15 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             string ConStr_sj2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
             OleDbConnection conn_sj2 = new OleDbConnection(ConStr_sj2);
             conn_sj2.Open();
-            List<String> this_month = new List<String>(30);
-            List<String> str_month = new List<String>(30);
-            List<String> cost_start_month = new List<String>(30);
-            List<String> super_month = new List<String>(30);
-            List<String> start_month = new List<String>(30);
-            List<String> actuend_month = new List<String>(30);
-            List<String> end_month = new List<String>(30);
-            List<String> dig_month = new List<String>(30);
-            List<String> cost_month = new List<String>(30);
+            List<String> months1 = new List<String>(30);
+            List<String> weeks1 = new List<String>(30);
+            List<String> dates1 = new List<String>(30);
+            List<String> months2 = new List<String>(30);
+            List<String> weeks2 = new List<String>(30);
+            List<String> dates2 = new List<String>(30);
+            List<String> months3 = new List<String>(30);
+            List<String> weeks3 = new List<String>(30);
+            List<String> dates3 = new List<String>(30);
             List<int> semester1_totals = new List<int>(12);
             // Placeholder tokens for up to four subject columns per page, so no page's subject
             // list may exceed four entries.
@@ -244,15 +244,15 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 if (f1 == 1)
                 {
 
-                    this_month.Clear();
-                    str_month.Clear();
-                    dig_month.Clear();
-                    super_month.Clear();
-                    actuend_month.Clear();
-                    cost_month.Clear();
-                    end_month.Clear();
-                    start_month.Clear();
-                    cost_start_month.Clear();
+                    months1.Clear();
+                    weeks1.Clear();
+                    weeks3.Clear();
+                    months2.Clear();
+                    dates2.Clear();
+                    dates3.Clear();
+                    months3.Clear();
+                    weeks2.Clear();
+                    dates1.Clear();
                     semester = "2";
                 }
                 OleDbConnection conn_sj;
@@ -265,24 +265,24 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 OleDbDataReader reader_week = MyCommand_week.ExecuteReader();
                 while (reader_week.Read())
                 {
-                    str_month.Add(reader_week[0].ToString());
-                    start_month.Add(reader_week[0].ToString());
-                    dig_month.Add(reader_week[0].ToString());
-                    cost_start_month.Add(reader_week[1].ToString());
-                    actuend_month.Add(reader_week[1].ToString());
-                    cost_month.Add(reader_week[1].ToString());
+                    weeks1.Add(reader_week[0].ToString());
+                    weeks2.Add(reader_week[0].ToString());
+                    weeks3.Add(reader_week[0].ToString());
+                    dates1.Add(reader_week[1].ToString());
+                    dates2.Add(reader_week[1].ToString());
+                    dates3.Add(reader_week[1].ToString());
                     string month = reader_week[2].ToString();
-                    this_month.Add(month);
-                    super_month.Add(month);
-                    end_month.Add(month);
+                    months1.Add(month);
+                    months2.Add(month);
+                    months3.Add(month);
                 }
                 reader_week.Close();
                 // The three lists in each group hold the same column, one copy per page e = 0, 1,
                 // 2. Empty weeks are removed page by page, so each page needs its own copy; a
                 // removal on one page must not shift the indexes of another.
-                List<String>[] getcmonend = { this_month, super_month, end_month };
-                List<String>[] getweekend = {str_month,start_month,dig_month};
-                List<String>[] getrowend = {cost_start_month,actuend_month, cost_month };
+                List<String>[] page_months = { months1, months2, months3 };
+                List<String>[] page_weeks = {weeks1,weeks2,weeks3};
+                List<String>[] page_dates = {dates1,dates2, dates3 };
                 for (int e = 0; e < number_of_pages; e++)
                 {
                     List<int> a1end = new List<int>(12);
@@ -303,7 +303,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     List<String> ro_seq3 = new List<String>();
                     List<String> ro_totalsunk3 = new List<String>();
                     int page_err = 0;
-                    for (int b = 0; b < getweekend[e].Count; b++)
+                    for (int b = 0; b < page_weeks[e].Count; b++)
                     {
                         string[] onerow2 = { "", "", "", "" };
                         int col_total = 0;
@@ -317,7 +317,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // parameters bind in the order they are added.
                             string Sql_unit = "Select sdan, scs, stjun From " + subject_names[e][a][0] + " where aweekt = ? and sgno is not null order by sgno";
                             OleDbCommand MyCommand_unit = new OleDbCommand(Sql_unit, conn_sj);
-                            MyCommand_unit.Parameters.AddWithValue("?", getweekend[e][b]);
+                            MyCommand_unit.Parameters.AddWithValue("?", page_weeks[e][b]);
                             OleDbDataReader reader_unit = MyCommand_unit.ExecuteReader();
                             while (reader_unit.Read())
                             {
@@ -404,7 +404,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                 Sql_activity = "Select count(sno) From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안')";
                             }
                             OleDbCommand MyCommand_activity = new OleDbCommand(Sql_activity, conn_sj);
-                            MyCommand_activity.Parameters.AddWithValue("?", getweekend[e][b]);
+                            MyCommand_activity.Parameters.AddWithValue("?", page_weeks[e][b]);
                             if (subject_names[e][a][0] != '창')
                             {
                                 MyCommand_activity.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
@@ -423,7 +423,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                     Sql_activity = "Select sub From 행 Where aweekt = ? and subj in ('자', '동', '봉', '진', '안') order by sgno";
                                 }
                                 MyCommand_activity = new OleDbCommand(Sql_activity, conn_sj);
-                                MyCommand_activity.Parameters.AddWithValue("?", getweekend[e][b]);
+                                MyCommand_activity.Parameters.AddWithValue("?", page_weeks[e][b]);
                                 if (subject_names[e][a][0] != '창')
                                 {
                                     MyCommand_activity.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
@@ -480,9 +480,9 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // recorded for such a week, which keeps box_heightend aligned with the
                             // surviving weeks.
                             page_err++;
-                            getweekend[e][b] = "ヲ";
-                            getrowend[e][b] = "ヲ";
-                            getcmonend[e][b] = "ヲ";
+                            page_weeks[e][b] = "ヲ";
+                            page_dates[e][b] = "ヲ";
+                            page_months[e][b] = "ヲ";
                             for (int h = 0; h < subject_names[e].Length; h++)
                             {
                                 two_by_fournn[h][b] = "ヲ";
@@ -494,9 +494,9 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     for (int g = 0; g < page_err; g++)
                     {
                         // List.Remove drops only the first match, hence one pass per tagged week.
-                        getweekend[e].Remove("ヲ");
-                        getrowend[e].Remove("ヲ");
-                        getcmonend[e].Remove("ヲ");
+                        page_weeks[e].Remove("ヲ");
+                        page_dates[e].Remove("ヲ");
+                        page_months[e].Remove("ヲ");
                         for (int h = 0; h < subject_names[e].Length; h++)
                         {
                             two_by_fournn[h].Remove("ヲ");
@@ -592,11 +592,11 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     // equal months gets the run length and the other rows get 0. Example: months
                     // 3,3,4 give 2,0,1 after the reverse. Entries line up one to one with the
                     // surviving weeks.
-                    for (int b = getcmonend[e].Count - 1; b >= 0; b--)
+                    for (int b = page_months[e].Count - 1; b >= 0; b--)
                     {
                         if (nowm2 != "レ")
                         {
-                            if (getcmonend[e][b] == nowm2)
+                            if (page_months[e][b] == nowm2)
                             {
                                 box_rowend.Add(0);
                                 setwn2end++;
@@ -605,12 +605,12 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             {
                                 box_rowend.Add(setwn2end);
                                 setwn2end = 1;
-                                nowm2 = getcmonend[e][b];
+                                nowm2 = page_months[e][b];
                             }
                         }
                         else
                         {
-                            nowm2 = getcmonend[e][b];
+                            nowm2 = page_months[e][b];
                         }
                     }
                     if (nowm2 != "レ")
@@ -677,7 +677,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     courseA.Append(courseB);
                     courseB.Remove(0, courseB.Length);
                     int rowndf = 2;
-                    for (int a = 0; a < getweekend[e].Count; a++)
+                    for (int a = 0; a < page_weeks[e].Count; a++)
                     {
                         rowndf += 1;
                         if (a == 0)
@@ -706,7 +706,7 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         // in the row fragment. They must run after the "レ로스팬월" tokens are filled,
                         // and before subject text (which may contain these characters) is
                         // inserted.
-                        courseB.Replace("월", getcmonend[e][a]);
+                        courseB.Replace("월", page_months[e][a]);
                         if (renumber_semester2 == true && semester == "2")
                         {
                             if (week_labels_on == false)
@@ -714,27 +714,27 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                 // With st2week set, semester 2 weeks are renumbered from its first
                                 // week. If stw is 20, semester2_start is 19 and week 21 shows as 2. The
                                 // week_labels branch subtracts one more to get a zero-based index.
-                                int som5e = int.Parse(getweekend[e][a]) - semester2_start;
+                                int som5e = int.Parse(page_weeks[e][a]) - semester2_start;
                                 courseB.Replace("주", som5e.ToString());
                             }
                             else
                             {
-                                int som5e = int.Parse(getweekend[e][a]) - semester2_start - 1;
+                                int som5e = int.Parse(page_weeks[e][a]) - semester2_start - 1;
                                 courseB.Replace("주", week_labels[f1][som5e]);
                             }
                         }
                         else if (week_labels_on == false)
                         {
-                            courseB.Replace("주", getweekend[e][a]);
+                            courseB.Replace("주", page_weeks[e][a]);
                         }
                         else
                         {
                             // week_labels rows are zero-based, so week n reads entry n - 1.
-                            courseB.Replace("주", week_labels[f1][int.Parse(getweekend[e][a]) - 1]);
+                            courseB.Replace("주", week_labels[f1][int.Parse(page_weeks[e][a]) - 1]);
                         }
                         // pd must hold "x.y~x.y". g1 and g2 take the part after the dot on each
                         // side, e.g. "3.2~3.6" gives 2 and 6.
-                        string[] dateand1 = getrowend[e][a].Split('~');
+                        string[] dateand1 = page_dates[e][a].Split('~');
                         courseB.Replace("g1", dateand1[0].Split('.')[1]);
                         courseB.Replace("g2", dateand1[1].Split('.')[1]);
 
