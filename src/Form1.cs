@@ -42,7 +42,8 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             g_siilsu_get.Form1 g_siilsu = new g_siilsu_get.Form1(1);
             List<String>[] week_labels;
             bool week_labels_on = false;
-            // With bangno set to "1", week cells show labels from week_labels instead of week numbers.
+            // With bangno set to "1", week cells show labels from week_labels instead of week
+            // numbers.
             if (IniControl.getIni(".\\sett.ini", "set", "bangno") == "1")
             {
                 week_labels_on = true;
@@ -228,8 +229,8 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
             float[] text_widths = { text_width1, text_width2, text_width3 };
             string template_prefix = ".\\prt_db\\jindo_all\\" + template_folder + "\\jindo_pfdb_";
 
-            StringBuilder courseA = new StringBuilder(700000);
-            StringBuilder courseB = new StringBuilder(40000);
+            StringBuilder document = new StringBuilder(700000);
+            StringBuilder part = new StringBuilder(40000);
             OleDbConnection conn_md = new OleDbConnection(ConStr_md);
             conn_md.Open();
             // gfont must hold at least six parts separated by 'ロ'. Part 3 also builds the font
@@ -285,33 +286,33 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                 List<String>[] page_dates = {dates1,dates2, dates3 };
                 for (int e = 0; e < number_of_pages; e++)
                 {
-                    List<int> a1end = new List<int>(12);
-                    List<int> box_rowend = new List<int>(30);
-                    List<int> c1end = new List<int>(30);
-                    List<int> c2end = new List<int>(30);
-                    List<int> c3end = new List<int>(30);
-                    List<int> c4end = new List<int>(30);
-                    List<int>[] one_by_fournn = { c1end, c2end, c3end, c4end };
-                    int[] zong4end = { 0, 0, 0, 0 };
-                    List<String> d1end = new List<string>(30);
-                    List<String> d2end = new List<string>(30);
-                    List<String> d3end = new List<string>(30);
-                    List<String> d4end = new List<string>(30);
-                    List<String>[] two_by_fournn = { d1end, d2end, d3end, d4end };
-                    List<int> box_heightend = new List<int>(30);
-                    int boxhht = 0;
-                    List<String> ro_seq3 = new List<String>();
-                    List<String> ro_totalsunk3 = new List<String>();
-                    int page_err = 0;
+                    List<int> month_runs = new List<int>(12);
+                    List<int> month_spans = new List<int>(30);
+                    List<int> counts1 = new List<int>(30);
+                    List<int> counts2 = new List<int>(30);
+                    List<int> counts3 = new List<int>(30);
+                    List<int> counts4 = new List<int>(30);
+                    List<int>[] counts = { counts1, counts2, counts3, counts4 };
+                    int[] totals = { 0, 0, 0, 0 };
+                    List<String> texts1 = new List<string>(30);
+                    List<String> texts2 = new List<string>(30);
+                    List<String> texts3 = new List<string>(30);
+                    List<String> texts4 = new List<string>(30);
+                    List<String>[] texts = { texts1, texts2, texts3, texts4 };
+                    List<int> row_heights = new List<int>(30);
+                    int total_height = 0;
+                    List<String> unit_names = new List<String>();
+                    List<String> unit_lessons = new List<String>();
+                    int empty_weeks = 0;
                     for (int b = 0; b < page_weeks[e].Count; b++)
                     {
-                        string[] onerow2 = { "", "", "", "" };
+                        string[] row_texts = { "", "", "", "" };
                         int col_total = 0;
                         for (int a = 0; a < subject_names[e].Length; a++)
                         {
-                            ro_seq3.Clear();
-                            ro_totalsunk3.Clear();
-                            int sunap = 0;
+                            unit_names.Clear();
+                            unit_lessons.Clear();
+                            int hours = 0;
                             // The table is named by the first character of the subject name, so
                             // repeated subject names read the same table. Positional "?"
                             // parameters bind in the order they are added.
@@ -329,69 +330,69 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                     // value uses sdan alone.
                                     if (bigop == "0")
                                     {
-                                        ro_seq3.Add(reader_unit[0].ToString());
+                                        unit_names.Add(reader_unit[0].ToString());
 
                                     }
                                     else if (bigop == "1")
                                     {
-                                        ro_seq3.Add(reader_unit[2].ToString() + reader_unit[0].ToString());
+                                        unit_names.Add(reader_unit[2].ToString() + reader_unit[0].ToString());
 
                                     }
                                     else if (bigop == "2")
                                     {
-                                        ro_seq3.Add(reader_unit[0].ToString() + reader_unit[2].ToString());
+                                        unit_names.Add(reader_unit[0].ToString() + reader_unit[2].ToString());
 
                                     }
                                     else
                                     {
-                                        ro_seq3.Add(reader_unit[0].ToString());
+                                        unit_names.Add(reader_unit[0].ToString());
                                     }
                                 }
                                 else
                                 {
-                                    ro_seq3.Add("학기말 총정리");
+                                    unit_names.Add("학기말 총정리");
                                 }
-                                ro_totalsunk3.Add(reader_unit[1].ToString());
-                                sunap++;
+                                unit_lessons.Add(reader_unit[1].ToString());
+                                hours++;
                             }
                             reader_unit.Close();
-                            int roseqmax = ro_seq3.Count - 1;
+                            int last_unit = unit_names.Count - 1;
                             // Merges repeated unit names into the nearest earlier entry. Walking
                             // from the end makes chains collect at the first occurrence. Example:
                             // units A,B,A,A with scs 1,2,3,4 end as A(1,3,4) and B(2). Merged
                             // slots become "レ" and are skipped below.
-                            for (int z = roseqmax; z >= 0; z--)
+                            for (int z = last_unit; z >= 0; z--)
                             {
                                 for (int s = (z - 1); s >= 0; s--)
                                 {
-                                    if (ro_seq3[s] == ro_seq3[z])
+                                    if (unit_names[s] == unit_names[z])
                                     {
-                                        ro_totalsunk3[s] += "," + ro_totalsunk3[z];
-                                        ro_totalsunk3[z] = "レ";
-                                        ro_seq3[z] = "レ";
+                                        unit_lessons[s] += "," + unit_lessons[z];
+                                        unit_lessons[z] = "レ";
+                                        unit_names[z] = "レ";
                                         break;
                                     }
                                 }
                             }
-                            string rotgrr = "";
-                            for (int s = 0; s < ro_seq3.Count; s++)
+                            string cell_text = "";
+                            for (int s = 0; s < unit_names.Count; s++)
                             {
-                                if (ro_seq3[s] != "レ")
+                                if (unit_names[s] != "レ")
                                 {
                                     // Subjects starting with '창' list units on one line, each
                                     // marked "◈" and without scs values. Other subjects get one
                                     // line per unit, with the values in parentheses.
                                     if (subject_names[e][a][0] != '창')
                                     {
-                                        rotgrr += ro_seq3[s] + "(" + ro_totalsunk3[s] + ")\r\n";
+                                        cell_text += unit_names[s] + "(" + unit_lessons[s] + ")\r\n";
                                     }
                                     else
                                     {
-                                        rotgrr += "◈" + ro_seq3[s] + " ";
+                                        cell_text += "◈" + unit_names[s] + " ";
                                     }
                                 }
                             }
-                            rotgrr = rotgrr.Trim();
+                            cell_text = cell_text.Trim();
                             string Sql_activity;
                             if (subject_names[e][a][0] != '창')
                             {
@@ -409,10 +410,10 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             {
                                 MyCommand_activity.Parameters.AddWithValue("?", subject_names[e][a][0].ToString());
                             }
-                            int i_roseqmax = (int)MyCommand_activity.ExecuteScalar();
-                            if (i_roseqmax > 0)
+                            int activity_count = (int)MyCommand_activity.ExecuteScalar();
+                            if (activity_count > 0)
                             {
-                                string wrtw = "";
+                                string activities = "";
 
                                 if (subject_names[e][a][0] != '창')
                                 {
@@ -431,45 +432,45 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                                 OleDbDataReader reader_activity = MyCommand_activity.ExecuteReader();
                                 while (reader_activity.Read())
                                 {
-                                    wrtw += reader_activity[0].ToString() + ", ";
+                                    activities += reader_activity[0].ToString() + ", ";
                                 }
                                 reader_activity.Close();
-                                if (rotgrr == "")
+                                if (cell_text == "")
                                 {
-                                    // wrtw ends with ", ". Trim and then TrimEnd(',') remove both,
-                                    // e.g. "a, b, " becomes "a, b".
-                                    rotgrr = "‣" + wrtw.Trim().TrimEnd(',');
+                                    // activities ends with ", ". Trim and then TrimEnd(',') remove
+                                    // both, e.g. "a, b, " becomes "a, b".
+                                    cell_text = "‣" + activities.Trim().TrimEnd(',');
                                 }
                                 else
                                 {
-                                    rotgrr += "\r\n‣" + wrtw.Trim().TrimEnd(',');
+                                    cell_text += "\r\n‣" + activities.Trim().TrimEnd(',');
                                 }
                             }
-                            two_by_fournn[a].Add(rotgrr);
-                            onerow2[a] = rotgrr;
-                            // The weekly count is unit rows plus activity rows. sunap was taken
+                            texts[a].Add(cell_text);
+                            row_texts[a] = cell_text;
+                            // The weekly count is unit rows plus activity rows. hours was taken
                             // before merging, so merged duplicates still count.
-                            sunap += i_roseqmax;
-                            one_by_fournn[a].Add(sunap);
-                            zong4end[a] += sunap;
-                            col_total += sunap;
+                            hours += activity_count;
+                            counts[a].Add(hours);
+                            totals[a] += hours;
+                            col_total += hours;
                         }
                         if (col_total != 0)
                         {
                             // Row height comes from the line count for the row's texts: one line
                             // gives 800, otherwise lines*700+300, e.g. 3 lines give 2400. Only
                             // non-empty weeks get an entry.
-                            int box_line_2 = g_siilsu.get_boxlines_array(onerow2, text_widths[e], cell_font);
-                            if (box_line_2 == 1)
+                            int row_lines = g_siilsu.get_boxlines_array(row_texts, text_widths[e], cell_font);
+                            if (row_lines == 1)
                             {
-                                box_heightend.Add(800);
-                                boxhht += 800;
+                                row_heights.Add(800);
+                                total_height += 800;
                             }
                             else
                             {
-                                int box_heightend3 = box_line_2 * 700 + 300;
-                                box_heightend.Add(box_heightend3);
-                                boxhht += box_heightend3;
+                                int row_height = row_lines * 700 + 300;
+                                row_heights.Add(row_height);
+                                total_height += row_height;
                             }
                         }
                         else
@@ -477,21 +478,21 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                             // A week with no units or activities on this page is tagged "ヲ" in
                             // every list, and 999 in the count lists. Tagged entries are removed
                             // after the loop, so index b stays valid during it. No height is
-                            // recorded for such a week, which keeps box_heightend aligned with the
+                            // recorded for such a week, which keeps row_heights aligned with the
                             // surviving weeks.
-                            page_err++;
+                            empty_weeks++;
                             page_weeks[e][b] = "ヲ";
                             page_dates[e][b] = "ヲ";
                             page_months[e][b] = "ヲ";
                             for (int h = 0; h < subject_names[e].Length; h++)
                             {
-                                two_by_fournn[h][b] = "ヲ";
-                                one_by_fournn[h][b] = 999;
+                                texts[h][b] = "ヲ";
+                                counts[h][b] = 999;
                             }
 
                         }
                     }
-                    for (int g = 0; g < page_err; g++)
+                    for (int g = 0; g < empty_weeks; g++)
                     {
                         // List.Remove drops only the first match, hence one pass per tagged week.
                         page_weeks[e].Remove("ヲ");
@@ -499,61 +500,61 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         page_months[e].Remove("ヲ");
                         for (int h = 0; h < subject_names[e].Length; h++)
                         {
-                            two_by_fournn[h].Remove("ヲ");
-                            one_by_fournn[h].Remove(999);
+                            texts[h].Remove("ヲ");
+                            counts[h].Remove(999);
                         }
                     }
                     if (f1 ==0)
                     {
-                        for (int i = 0; i < zong4end.Length; i++)
+                        for (int i = 0; i < totals.Length; i++)
                         {
-                            semester1_totals.Add(zong4end[i]);
+                            semester1_totals.Add(totals[i]);
                         }
                     }
-                    // mkeight is what remains of 65090 after the computed row heights; the loops
-                    // below hand it out.
-                    int mkeight = 65090 - boxhht;
-                    List<int> cellhtunder = new List<int>();
-                    for (int t = 0; t < box_heightend.Count; t++)
+                    // height_left is what remains of 65090 after the computed row heights; the
+                    // loops below hand it out.
+                    int height_left = 65090 - total_height;
+                    List<int> distinct_heights = new List<int>();
+                    for (int t = 0; t < row_heights.Count; t++)
                     {
-                        if (!cellhtunder.Contains(box_heightend[t]))
+                        if (!distinct_heights.Contains(row_heights[t]))
                         {
-                            cellhtunder.Add(box_heightend[t]);
+                            distinct_heights.Add(row_heights[t]);
                         }
                     }
-                    cellhtunder.Sort();
-                    bool chtu = true;
+                    distinct_heights.Sort();
+                    bool levelling = true;
                     // Raises the rows of the smallest height to the next distinct height, one
                     // level at a time, while the remaining budget covers the whole group. Raised
                     // rows then count with the next level. If a group cannot be lifted fully, the
                     // rest of the budget is split evenly across it and levelling stops. Example:
                     // heights 800,800,2400 with 61090 left; both 800 rows become 2400, leaving
                     // 57890.
-                    for (int z = 0; z < (cellhtunder.Count - 1); z++)
+                    for (int z = 0; z < (distinct_heights.Count - 1); z++)
                     {
-                        int umin1 = cellhtunder[z + 1] - cellhtunder[z];
-                        int chtc = 0;
-                        for (int x = 0; x < box_heightend.Count; x++)
+                        int step = distinct_heights[z + 1] - distinct_heights[z];
+                        int step_rows = 0;
+                        for (int x = 0; x < row_heights.Count; x++)
                         {
-                            if (box_heightend[x] == cellhtunder[z])
+                            if (row_heights[x] == distinct_heights[z])
                             {
-                                chtc++;
+                                step_rows++;
                             }
                         }
-                        if ((chtc * umin1) <= mkeight)
+                        if ((step_rows * step) <= height_left)
                         {
-                            for (int x = 0; x < box_heightend.Count; x++)
+                            for (int x = 0; x < row_heights.Count; x++)
                             {
-                                if (box_heightend[x] == cellhtunder[z])
+                                if (row_heights[x] == distinct_heights[z])
                                 {
-                                    if ((mkeight - umin1) > -1)
+                                    if ((height_left - step) > -1)
                                     {
-                                        box_heightend[x] += umin1;
-                                        mkeight -= umin1;
+                                        row_heights[x] += step;
+                                        height_left -= step;
                                     }
                                     else
                                     {
-                                        chtu = false;
+                                        levelling = false;
                                         break;
                                     }
                                 }
@@ -561,204 +562,205 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                         }
                         else
                         {
-                            int umin1_1 = mkeight / chtc;
-                            for (int x = 0; x < box_heightend.Count; x++)
+                            int step_share = height_left / step_rows;
+                            for (int x = 0; x < row_heights.Count; x++)
                             {
-                                if (box_heightend[x] == cellhtunder[z])
+                                if (row_heights[x] == distinct_heights[z])
                                 {
-                                    box_heightend[x] += umin1_1;
+                                    row_heights[x] += step_share;
 
                                 }
                             }
-                            mkeight = 0;
-                            chtu = false;
+                            height_left = 0;
+                            levelling = false;
                         }
-                        if (chtu == false)
+                        if (levelling == false)
                             break;
                     }
                     // A remainder above 100 is spread evenly over all rows. Integer division drops
                     // the leftover, e.g. 57890 over 3 rows adds 19296 to each.
-                    if (mkeight > 100 && box_heightend.Count > 0)
+                    if (height_left > 100 && row_heights.Count > 0)
                     {
-                        int mk8 = mkeight / box_heightend.Count;
-                        for (int q = 0; q < box_heightend.Count; q++)
+                        int share = height_left / row_heights.Count;
+                        for (int q = 0; q < row_heights.Count; q++)
                         {
-                            box_heightend[q] += mk8;
+                            row_heights[q] += share;
                         }
                     }
-                    int setwn2end = 1;
-                    string nowm2 = "レ";
+                    int span = 1;
+                    string span_month = "レ";
                     // Builds the month row spans. Walking backwards, the first row of each run of
                     // equal months gets the run length and the other rows get 0. Example: months
                     // 3,3,4 give 2,0,1 after the reverse. Entries line up one to one with the
                     // surviving weeks.
                     for (int b = page_months[e].Count - 1; b >= 0; b--)
                     {
-                        if (nowm2 != "レ")
+                        if (span_month != "レ")
                         {
-                            if (page_months[e][b] == nowm2)
+                            if (page_months[e][b] == span_month)
                             {
-                                box_rowend.Add(0);
-                                setwn2end++;
+                                month_spans.Add(0);
+                                span++;
                             }
                             else
                             {
-                                box_rowend.Add(setwn2end);
-                                setwn2end = 1;
-                                nowm2 = page_months[e][b];
+                                month_spans.Add(span);
+                                span = 1;
+                                span_month = page_months[e][b];
                             }
                         }
                         else
                         {
-                            nowm2 = page_months[e][b];
+                            span_month = page_months[e][b];
                         }
                     }
-                    if (nowm2 != "レ")
+                    if (span_month != "レ")
                     {
-                        box_rowend.Add(setwn2end);
+                        month_spans.Add(span);
                     }
-                    box_rowend.Reverse();
-                    int a1end2 = e + 1;
-                    string opsql3_t = g_siilsu.get_fromfile(template_prefix + "2tablehead" + a1end2);
-                    string opsql3_b = g_siilsu.get_fromfile(template_prefix + "3row" + a1end2 + "1");
-                    string opsql3_z = g_siilsu.get_fromfile(template_prefix + "3row" + a1end2 + "2");
-                    string opsql3_c = g_siilsu.get_fromfile(template_prefix + "cellmoon");
+                    month_spans.Reverse();
+                    int page_no = e + 1;
+                    string table_head = g_siilsu.get_fromfile(template_prefix + "2tablehead" + page_no);
+                    string first_row = g_siilsu.get_fromfile(template_prefix + "3row" + page_no + "1");
+                    string next_row = g_siilsu.get_fromfile(template_prefix + "3row" + page_no + "2");
+                    string month_cell = g_siilsu.get_fromfile(template_prefix + "cellmoon");
 
                     // The document header and font settings are added only once, before the first
                     // page of semester 1.
                     if (e == 0&&f1 ==0)
                     {
-                        courseA.Append(g_siilsu.get_fromfile(template_prefix + "1pre"));
-                        courseA.Replace("レ폰트1", gfont[4]);
-                        courseA.Replace("レ폰트3", gfont[3]);
-                        courseA.Replace("レ폰트4", gfont[2]);
-                        courseA.Replace("レ폰트5", gfont[1]);
-                        courseA.Replace("レ폰트2", gfont[0]);
-                        courseA.Replace("レ배경색1", gfont[5]);
+                        document.Append(g_siilsu.get_fromfile(template_prefix + "1pre"));
+                        document.Replace("レ폰트1", gfont[4]);
+                        document.Replace("レ폰트3", gfont[3]);
+                        document.Replace("レ폰트4", gfont[2]);
+                        document.Replace("レ폰트5", gfont[1]);
+                        document.Replace("レ폰트2", gfont[0]);
+                        document.Replace("レ배경색1", gfont[5]);
                     }
-                    courseB.Append(opsql3_t);
+                    part.Append(table_head);
                     // The user value needs at least two parts separated by '_'.
-                    string[] g_schoolper = IniControl.getIni(".\\usd.ini", "login", "user").Split('_');
-                    courseB.Replace("レ학교", g_schoolper[0] + " " + g_schoolper[1]);
-                    courseB.Replace("レ학년", IniControl.getIni(".\\inis.ini", "ayear", "ayear") + "학년도 " + semester + "학기");
-                    courseB.Replace("レ교과지도계획", "연간 교육과정 진도표");
+                    string[] school_user = IniControl.getIni(".\\usd.ini", "login", "user").Split('_');
+                    part.Replace("レ학교", school_user[0] + " " + school_user[1]);
+                    part.Replace("レ학년", IniControl.getIni(".\\inis.ini", "ayear", "ayear") + "학년도 " + semester + "학기");
+                    part.Replace("レ교과지도계획", "연간 교육과정 진도표");
                     for (int a = 0; a < subject_names[e].Length; a++)
                     {
-                        courseB.Replace(subject_tokens[a], subject_names[e][a]);
+                        part.Replace(subject_tokens[a], subject_names[e][a]);
                     }
                     for (int o = 0; o < sub_label_tokens[e].Length; o++)
                     {
-                        courseB.Replace(sub_label_tokens[e][o], sub_labels[e][o]);
+                        part.Replace(sub_label_tokens[e][o], sub_labels[e][o]);
                     }
-                    int fdep = 0;
-                    a1end.Clear();
-                    for (int i = 0; i < box_rowend.Count; i++)
+                    int zone_count = 0;
+                    month_runs.Clear();
+                    for (int i = 0; i < month_spans.Count; i++)
                     {
-                        if (box_rowend[i] != 0)
+                        if (month_spans[i] != 0)
                         {
-                            a1end.Add(box_rowend[i]);
-                            fdep++;
+                            month_runs.Add(month_spans[i]);
+                            zone_count++;
                         }
                     }
-                    courseB.Replace("レ셀존카운트", fdep.ToString());
+                    part.Replace("レ셀존카운트", zone_count.ToString());
                     String cellzone_s = "<CELLZONE BorderFill=\"" + border_fills[e] + "\" EndColAddr=\"" + end_cols[e] + "\" EndRowAddr=\"";
                     String cellzone_m = "\" StartColAddr=\"0\" StartRowAddr=\"";
                     String cellzone_e = "\" />";
-                    int cellstart1 = 3;
-                    int cellsum1 = 2;
-                    String cell_hg = "";
-                    for (int i = 0; i < a1end.Count; i++)
+                    int zone_start = 3;
+                    int zone_end = 2;
+                    String zones = "";
+                    for (int i = 0; i < month_runs.Count; i++)
                     {
-                        cellsum1 += a1end[i];
-                        cell_hg += cellzone_s + cellsum1 + cellzone_m + cellstart1 + cellzone_e;
-                        cellstart1 += a1end[i];
+                        zone_end += month_runs[i];
+                        zones += cellzone_s + zone_end + cellzone_m + zone_start + cellzone_e;
+                        zone_start += month_runs[i];
                     }
-                    courseB.Replace("レ셀존굵은선", cell_hg);
-                    courseA.Append(courseB);
-                    courseB.Remove(0, courseB.Length);
-                    int rowndf = 2;
+                    part.Replace("レ셀존굵은선", zones);
+                    document.Append(part);
+                    part.Remove(0, part.Length);
+                    int row_addr = 2;
                     for (int a = 0; a < page_weeks[e].Count; a++)
                     {
-                        rowndf += 1;
+                        row_addr += 1;
                         if (a == 0)
                         {
-                            courseB.Append(opsql3_b);
+                            part.Append(first_row);
 
                         }
                         else
                         {
-                            courseB.Append(opsql3_z);
+                            part.Append(next_row);
                         }
                         // Rows inside a month run drop the month cell fragment, and the first row
                         // of a run gets its span. Any span token still left is then set to 1.
-                        if (box_rowend[a] == 0)
+                        if (month_spans[a] == 0)
                         {
-                            courseB.Replace(opsql3_c, "");
+                            part.Replace(month_cell, "");
                         }
                         else
                         {
-                            courseB.Replace("レ로스팬월", box_rowend[a].ToString());
+                            part.Replace("レ로스팬월", month_spans[a].ToString());
                         }
-                        courseB.Replace("レ로스팬월", "1");
-                        courseB.Replace("レ높", box_heightend[a].ToString());
-                        courseB.Replace("レ로에", rowndf.ToString());
+                        part.Replace("レ로스팬월", "1");
+                        part.Replace("レ높", row_heights[a].ToString());
+                        part.Replace("レ로에", row_addr.ToString());
                         // The single-character placeholders "월" and "주" replace every occurrence
                         // in the row fragment. They must run after the "レ로스팬월" tokens are filled,
                         // and before subject text (which may contain these characters) is
                         // inserted.
-                        courseB.Replace("월", page_months[e][a]);
+                        part.Replace("월", page_months[e][a]);
                         if (renumber_semester2 == true && semester == "2")
                         {
                             if (week_labels_on == false)
                             {
                                 // With st2week set, semester 2 weeks are renumbered from its first
-                                // week. If stw is 20, semester2_start is 19 and week 21 shows as 2. The
-                                // week_labels branch subtracts one more to get a zero-based index.
-                                int som5e = int.Parse(page_weeks[e][a]) - semester2_start;
-                                courseB.Replace("주", som5e.ToString());
+                                // week. If stw is 20, semester2_start is 19 and week 21 shows as 2.
+                                // The week_labels branch subtracts one more to get a zero-based
+                                // index.
+                                int week_no = int.Parse(page_weeks[e][a]) - semester2_start;
+                                part.Replace("주", week_no.ToString());
                             }
                             else
                             {
-                                int som5e = int.Parse(page_weeks[e][a]) - semester2_start - 1;
-                                courseB.Replace("주", week_labels[f1][som5e]);
+                                int week_no = int.Parse(page_weeks[e][a]) - semester2_start - 1;
+                                part.Replace("주", week_labels[f1][week_no]);
                             }
                         }
                         else if (week_labels_on == false)
                         {
-                            courseB.Replace("주", page_weeks[e][a]);
+                            part.Replace("주", page_weeks[e][a]);
                         }
                         else
                         {
                             // week_labels rows are zero-based, so week n reads entry n - 1.
-                            courseB.Replace("주", week_labels[f1][int.Parse(page_weeks[e][a]) - 1]);
+                            part.Replace("주", week_labels[f1][int.Parse(page_weeks[e][a]) - 1]);
                         }
                         // pd must hold "x.y~x.y". g1 and g2 take the part after the dot on each
                         // side, e.g. "3.2~3.6" gives 2 and 6.
-                        string[] dateand1 = page_dates[e][a].Split('~');
-                        courseB.Replace("g1", dateand1[0].Split('.')[1]);
-                        courseB.Replace("g2", dateand1[1].Split('.')[1]);
+                        string[] period = page_dates[e][a].Split('~');
+                        part.Replace("g1", period[0].Split('.')[1]);
+                        part.Replace("g2", period[1].Split('.')[1]);
 
                         for (int z = 0; z < subject_names[e].Length; z++)
                         {
-                            courseB.Replace(text_tokens[z], g_siilsu.get_tag2("2", char_shapes[e], two_by_fournn[z][a]));
+                            part.Replace(text_tokens[z], g_siilsu.get_tag2("2", char_shapes[e], texts[z][a]));
 
 
-                            courseB.Replace(count_tokens[z], one_by_fournn[z][a].ToString());
+                            part.Replace(count_tokens[z], counts[z][a].ToString());
                         }
-                        courseA.Append(courseB);
-                        courseB.Remove(0, courseB.Length);
+                        document.Append(part);
+                        part.Remove(0, part.Length);
                     }
-                    rowndf += 1;
-                    courseB.Append(g_siilsu.get_fromfile(template_prefix + "3row" + a1end2 + "3"));
-                    courseB.Replace("レ높", "1000");
-                    courseB.Replace("レ로에", rowndf.ToString());
-                    // Semester 1 prints plain totals, which semester1_totals already holds. Semester 2
-                    // prints its own total and the year total.
+                    row_addr += 1;
+                    part.Append(g_siilsu.get_fromfile(template_prefix + "3row" + page_no + "3"));
+                    part.Replace("レ높", "1000");
+                    part.Replace("レ로에", row_addr.ToString());
+                    // Semester 1 prints plain totals, which semester1_totals already holds.
+                    // Semester 2 prints its own total and the year total.
                     if (f1 == 0)
                     {
                         for (int z = 0; z < subject_names[e].Length; z++)
                         {
-                            courseB.Replace(count_tokens[z], zong4end[z].ToString());
+                            part.Replace(count_tokens[z], totals[z].ToString());
                         }
 
                     }
@@ -766,41 +768,42 @@ namespace dravalio.schoolmaster.hf_save_jindo_all
                     {
                         for (int z = 0; z < subject_names[e].Length; z++)
                         {
-                            // semester1_totals holds four totals per page from semester 1, with unused
-                            // slots at 0. Page e, subject z therefore sits at 4*e + z; e.g. page
-                            // 1, subject 2 reads semester1_totals[6].
-                            int cvbo = zong4end[z] + semester1_totals[z + (zong4end.Length * e)];
-                            courseB.Replace(count_tokens[z], "2학기:" + zong4end[z] + "     연간:" + cvbo);
+                            // semester1_totals holds four totals per page from semester 1, with
+                            // unused slots at 0. Page e, subject z therefore sits at 4*e + z;
+                            // e.g. page 1, subject 2 reads semester1_totals[6].
+                            int year_total = totals[z] + semester1_totals[z + (totals.Length * e)];
+                            part.Replace(count_tokens[z], "2학기:" + totals[z] + "     연간:" + year_total);
                         }
                     }
                     // In the total row, the month cell shows "계".
-                    courseB.Replace("월", "계");
-                    courseA.Append(courseB);
-                    courseB.Remove(0, courseB.Length);
-                    // Replacing in all of courseA affects only this page, because earlier pages'
+                    part.Replace("월", "계");
+                    document.Append(part);
+                    part.Remove(0, part.Length);
+                    // Replacing in the whole document affects only this page, because earlier pages'
                     // placeholders are already filled. Rows are numbered from 0, with 0–2 as the
                     // header, so the count is the last row index + 1.
-                    courseA.Replace("レ로카운트", (rowndf + 1).ToString());
-                    courseA.Replace("レ엔드로", rowndf.ToString());
+                    document.Replace("レ로카운트", (row_addr + 1).ToString());
+                    document.Replace("レ엔드로", row_addr.ToString());
                 }
                 if (f1 == 0)
                 {
                     // Closes the semester 1 table and adds a page break before semester 2.
-                    string optails = "</TABLE><CHAR /></TEXT></P><P ColumnBreak=\"false\" PageBreak=\"true\" ParaShape=\"1\" Style=\"0\"><TEXT CharShape=\"2\">";
-                    courseA.Append(optails);
+                    string table_close = "</TABLE><CHAR /></TEXT></P><P ColumnBreak=\"false\" PageBreak=\"true\" ParaShape=\"1\" Style=\"0\"><TEXT CharShape=\"2\">";
+                    document.Append(table_close);
                 }
             }
-            // conn_sj1 and conn_sj2 stay open across both semesters because conn_sj switches between them.
+            // conn_sj1 and conn_sj2 stay open across both semesters because conn_sj switches
+            // between them.
             conn_md.Close();
             conn_sj1.Close();
             conn_sj2.Close();
-            courseA.Append(g_siilsu.get_fromfile(template_prefix + "5tail"));
+            document.Append(g_siilsu.get_fromfile(template_prefix + "5tail"));
 
             cell_font.Dispose();
             // StreamWriter writes UTF-8 text. The .hwp file is then opened through its shell
             // association.
             StreamWriter txtstream = new StreamWriter(@".\hwp\전과목진도표.hwp");
-            txtstream.Write(courseA);
+            txtstream.Write(document);
             txtstream.Close();
             Process.Start(@".\hwp\전과목진도표.hwp");
         }
